@@ -1,0 +1,117 @@
+using System;
+using System.IO;
+
+namespace Tests
+{
+    /// <summary>
+    /// テスト用の小さなマッパー0のROM（PRG 16KB, CHR 8KB）をバイト列で作る。
+    /// 1行目のタイルを水色で描き、スプライト0（赤）をパッドの右キーで右へ動かす。
+    /// </summary>
+    static class NesRom
+    {
+        public const int BgColor = 0x3fbfFF;     // パレット $21
+        public const int SpriteColor = 0xDB2B00; // パレット $16
+        public const int SpriteX = 0x20, SpriteY = 0x40;
+
+        static readonly byte[] Program = {
+            0x78,                   // C000 SEI
+            0xA2, 0xFF,             // C001 LDX #$FF
+            0x9A,                   // C003 TXS
+            0xAD, 0x02, 0x20,       // C004 LDA $2002
+            0x10, 0xFB,             // C007 BPL $C004
+            0xA9, 0x3F,             // C009 LDA #$3F
+            0x8D, 0x06, 0x20,       // C00B STA $2006
+            0xA9, 0x00,             // C00E LDA #$00
+            0x8D, 0x06, 0x20,       // C010 STA $2006
+            0xA2, 0x00,             // C013 LDX #$00
+            0xBD, 0x00, 0xC1,       // C015 LDA $C100,X
+            0x8D, 0x07, 0x20,       // C018 STA $2007
+            0xE8,                   // C01B INX
+            0xE0, 0x20,             // C01C CPX #$20
+            0xD0, 0xF5,             // C01E BNE $C015
+            0xA9, 0x20,             // C020 LDA #$20
+            0x8D, 0x06, 0x20,       // C022 STA $2006
+            0xA9, 0x00,             // C025 LDA #$00
+            0x8D, 0x06, 0x20,       // C027 STA $2006
+            0xA9, 0x01,             // C02A LDA #$01
+            0xA2, 0x20,             // C02C LDX #$20
+            0x8D, 0x07, 0x20,       // C02E STA $2007
+            0xCA,                   // C031 DEX
+            0xD0, 0xFA,             // C032 BNE $C02E
+            0xA9, SpriteY,          // C034 LDA #$40
+            0x8D, 0x00, 0x02,       // C036 STA $0200
+            0xA9, 0x01,             // C039 LDA #$01
+            0x8D, 0x01, 0x02,       // C03B STA $0201
+            0xA9, 0x00,             // C03E LDA #$00
+            0x8D, 0x02, 0x02,       // C040 STA $0202
+            0xA9, SpriteX,          // C043 LDA #$20
+            0x8D, 0x03, 0x02,       // C045 STA $0203
+            0xAD, 0x02, 0x20,       // C048 LDA $2002
+            0xA9, 0x00,             // C04B LDA #$00
+            0x8D, 0x05, 0x20,       // C04D STA $2005
+            0x8D, 0x05, 0x20,       // C050 STA $2005
+            0xA9, 0x80,             // C053 LDA #$80
+            0x8D, 0x00, 0x20,       // C055 STA $2000
+            0xA9, 0x18,             // C058 LDA #$18
+            0x8D, 0x01, 0x20,       // C05A STA $2001
+            0x4C, 0x5D, 0xC0,       // C05D JMP $C05D
+            // NMI
+            0xA9, 0x01,             // C060 LDA #$01
+            0x8D, 0x16, 0x40,       // C062 STA $4016
+            0xA9, 0x00,             // C065 LDA #$00
+            0x8D, 0x16, 0x40,       // C067 STA $4016
+            0xA2, 0x08,             // C06A LDX #$08
+            0xAD, 0x16, 0x40,       // C06C LDA $4016
+            0x4A,                   // C06F LSR A
+            0x26, 0x10,             // C070 ROL $10
+            0xCA,                   // C072 DEX
+            0xD0, 0xF7,             // C073 BNE $C06C
+            0xA5, 0x10,             // C075 LDA $10
+            0x29, 0x01,             // C077 AND #$01
+            0xF0, 0x03,             // C079 BEQ $C07E
+            0xEE, 0x03, 0x02,       // C07B INC $0203
+            0xA9, 0x02,             // C07E LDA #$02
+            0x8D, 0x14, 0x40,       // C080 STA $4014
+            0x40,                   // C083 RTI
+        };
+
+        /// <summary>
+        /// ROMのバイト列。prg を渡すとプログラムをそれに替える（$C000から、ベクタはすべて$C000）。
+        /// </summary>
+        public static byte[] Build(byte[] prg = null, int mapper = 0)
+        {
+            byte[] rom = new byte[16 + 0x4000 + 0x2000];
+            byte[] header = { 0x4E, 0x45, 0x53, 0x1A, 1, 1, (byte)((mapper & 0x0F) << 4), (byte)(mapper & 0xF0) };
+            Array.Copy(header, rom, header.Length);
+            for (int i = 16; i < 16 + 0x4000; i++) rom[i] = 0xFF;
+            Array.Copy(prg ?? Program, 0, rom, 16, (prg ?? Program).Length);
+            if (prg == null)
+            {
+                byte[] palette = new byte[32];
+                palette[1] = 0x21;
+                palette[0x11] = 0x16;
+                Array.Copy(palette, 0, rom, 16 + 0x100, 32);
+            }
+            int nmi = prg == null ? 0xC060 : 0xC000;
+            byte[] vectors = { (byte)nmi, (byte)(nmi >> 8), 0x00, 0xC0, 0x00, 0xC0 };
+            Array.Copy(vectors, 0, rom, 16 + 0x3FFA, 6);
+            for (int i = 0; i < 8; i++) rom[16 + 0x4000 + 0x10 + i] = 0xFF; // タイル1: 色1
+            return rom;
+        }
+
+        public static string Write(string folder, string name, byte[] prg = null, int mapper = 0)
+        {
+            Directory.CreateDirectory(folder);
+            string path = Path.Combine(folder, name);
+            File.WriteAllBytes(path, Build(prg, mapper));
+            return path;
+        }
+
+        public static string NewFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "fcc-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            return folder;
+        }
+    }
+}
