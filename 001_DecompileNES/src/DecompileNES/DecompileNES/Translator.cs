@@ -22,6 +22,7 @@ namespace TRS
 		private int[] gotoIndexes;
 
 		private int clkSum;
+		private bool isCaseLabelRequired;
 
 		private bool IsGelerateWriteLogCode;
 
@@ -1053,6 +1054,7 @@ namespace TRS
 					sw.WriteLine("\t\t\tswitch (pc) {");
 
 					this.caseParams = new List<CaseParam>();
+					this.isCaseLabelRequired = true;
 
 					int endIndex = index + divAddress;
 					if (endIndex > binaries.Length)
@@ -1099,7 +1101,7 @@ namespace TRS
 		public string GetSourceString(Instruction instraction, byte[] binaries, int index, int endIndex)
 		{
 			StringBuilder sb = new StringBuilder();
-			if (this.jumpInCount == null || this.jumpInCount[index + this.orgAddress] > 0)
+			if (this.jumpInCount == null || this.jumpInCount[index + this.orgAddress] > 0 || this.isCaseLabelRequired)
 			{
 				sb.AppendFormat("\t\t\t\tcase 0x{0:X4}: ", index + orgAddress);
 			}
@@ -1157,6 +1159,8 @@ namespace TRS
 					this.caseParams.Add(new CaseParam(index + this.orgAddress, -1));
 				}
 			}
+			// continue で終わった後の命令には case が無いと届かない
+			this.isCaseLabelRequired = sb.ToString().EndsWith("continue;");
 
 			return sb.ToString();
 		}
