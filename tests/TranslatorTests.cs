@@ -1,0 +1,82 @@
+using System.IO;
+using FCC;
+using TRS;
+using Xunit;
+
+namespace Tests
+{
+    public class TranslatorTests
+    {
+        readonly string folder = NesRom.NewFolder();
+
+        string Translate(string rom, string executeCountFile = null, string jumpInCountFile = null)
+        {
+            NESFile nesFile = new NESFile();
+            nesFile.Load(rom);
+            Translator tr = new Translator();
+            tr.OrgAddress = 0x10000 - nesFile.PrgSize;
+            if (executeCountFile != null) tr.LoadExecuteCountFile(executeCountFile);
+            if (jumpInCountFile != null) tr.LoadJumpInCountFile(jumpInCountFile);
+            string java = Path.Combine(folder, "NES.java");
+            File.WriteAllText(java, "public class NES {\n\tint kept;\n\t/*REMOVE AND INSERT TRANSLATED CODE*/\n}\n");
+            tr.PreProcess(nesFile, true);
+            tr.Execute(nesFile, java);
+            return File.ReadAllText(java);
+        }
+
+        [Fact]
+        public void InstructionsAreWrittenFromTheirTemplates()
+        {
+            string java = Translate(NesRom.Write(folder, "rom.nes"));
+
+            Assert.StartsWith("public class NES {\n\tint kept;\n\t/*REMOVE AND INSERT TRANSLATED CODE*/\n", java.Replace("\r", ""));
+            Assert.Contains("nesFile.loadRom(\"rom.nes\");", java);
+            Assert.Contains("case 0x30: Execute30(); break;", java);
+            Assert.Contains("protected final void Execute3F()", java);
+            // 読み込み（N は後の BPL が読む）、PPUレジスタへの書き込み、分岐、JMP
+            Assert.Contains("case 0xC004: clk -= 4; t = a = ppu.GetStatusRegister();", java);
+            Assert.Contains("case 0xC00B: clk -= 4; ppu.SetPPUMemoryAddress(a);", java);
+            Assert.Contains("case 0xC007: clk -= 2; if ((t & 0x80) == 0) { clk--; pc = 0xC004; continue; }", java);
+            Assert.Contains("case 0xC05D: clk -= 3; pc = 0xC05D; continue;", java);
+            Assert.Contains("case 0xC080: clk -= 4; ppu.DMA(this, a); clk -= 512;", java);
+            // LSR A のキャリーは ROL が読むので残し、ROL のキャリーは誰も読まないので落とす
+            Assert.Contains("case 0xC06F: clk -= 2; c = (a & 1); a >>= 1;", java);
+            Assert.Contains("case 0xC070: clk -= 5; m = wram[16]; t = ((m << 1) | c) & 0xFF; wram[16] = t;", java);
+            Assert.EndsWith("\t}\n}\n", java.Replace("\r", ""));
+        }
+
+        [Fact]
+        public void TemplateWithoutMarkerIsRejected()
+        {
+            NESFile nesFile = new NESFile();
+            nesFile.Load(NesRom.Write(folder, "rom.nes"));
+            string java = Path.Combine(folder, "Empty.java");
+            File.WriteAllText(java, "class NES {\n}\n");
+            Translator tr = new Translator();
+            tr.PreProcess(nesFile, true);
+            System.ApplicationException ex = Assert.Throws<System.ApplicationException>(() => tr.Execute(nesFile, java));
+            Assert.StartsWith("/*REMOVE AND INSERT TRANSLATED CODE*/が見つかりません。", ex.Message);
+        }
+
+        [Fact]
+        public void ProfileFromFccLimitsTheTranslatedCode()
+        {
+            string rom = NesRom.Write(folder, "prof.nes");
+            FCC.FormMain form = FccTests.LoadForm(rom);
+            for (int i = 0; i < 5; i++) form.Render();
+            typeof(FCC.FormMain).GetMethod("FormMain_FormClosing", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(form, new object[] { form, new System.Windows.Forms.FormClosingEventArgs(System.Windows.Forms.CloseReason.UserClosing, false) });
+
+            string java = Translate(rom, rom + "executeCount.bin", rom + "jumpIn.bin");
+            // 飛び込まれない命令に case は無く、クロックは分岐でまとめて引く
+            Assert.DoesNotContain("case 0xC001:", java);
+            Assert.Contains("clk -= 6; if ((t & 0x80) == 0) { clk--; pc = 0xC004; continue; }", java);
+            // 実行されない命令（右キーで動かす INC、パレットのデータ）は書かず、そこへは pc を渡して抜ける
+            Assert.DoesNotContain("case 0xC07B:", java);
+            Assert.Contains("if (t <= 0) { clk--; pc = 0xC07E; continue; }pc = 0xC07B; continue;", java);
+            Assert.DoesNotContain("0xC100", java);
+            // continue の後の命令は case が無いと届かない（javac が拒む）
+            Assert.Contains("case 0xC060: a = 1;", java);
+        }
+    }
+}
