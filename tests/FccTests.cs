@@ -53,7 +53,7 @@ namespace Tests
             return (CPU)typeof(FormMain).GetField("cpu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
         }
 
-        static void Key(Control control, Keys key, bool down)
+        internal static void Key(Control control, Keys key, bool down)
         {
             string name = down ? "OnKeyDown" : "OnKeyUp";
             typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { new KeyEventArgs(key) });
