@@ -18,6 +18,7 @@ namespace Tests
         public readonly string Folder = NesRom.NewFolder();
         Process process;
         string window;
+        string lastOk;
         double scaleX, scaleY;
 
         static string FindRepoRoot()
@@ -93,13 +94,14 @@ namespace Tests
         }
 
         /// <summary>
-        /// 開いたダイアログ（メッセージボックスは TRS と同じ名前）に Enter で答える。
+        /// 開いたダイアログ（確認のメッセージボックスか結果のフォーム）の OK ボタンを押す。
+        /// （Mono はコントロールごとにその文字を名前にしたウインドウを作る）
         /// </summary>
-        public void AnswerDialog(string pattern)
+        public void ClickOk()
         {
-            string dialog = WaitWindow(pattern, window).First();
-            Run("xdotool", "windowfocus --sync " + dialog);
-            Run("xdotool", "key Return");
+            string ok = WaitWindow("^OK$", lastOk).First();
+            Run("xdotool", "mousemove --window " + ok + " 5 5 click 1");
+            lastOk = ok;
         }
 
         public void Dispose()

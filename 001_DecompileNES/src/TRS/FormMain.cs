@@ -1126,34 +1126,34 @@ namespace TRS {
 				if(chkJumpInCountFile.Checked) {
 					tr.LoadJumpInCountFile(txtJumpInCountFile.Text);
 				}
-				string dojaClassesFolder  = Path.Combine(txtDoJaFolder.Text, @"lib\profile\DoJa-5.1\classes.zip");
-				string dojaClassesZipFile = Path.Combine(txtDoJaFolder.Text, @"lib\profile\DoJa-5.1\doja_classes.zip");
+				string dojaClassesFolder  = Path.Combine(txtDoJaFolder.Text, @"lib/profile/DoJa-5.1/classes.zip");
+				string dojaClassesZipFile = Path.Combine(txtDoJaFolder.Text, @"lib/profile/DoJa-5.1/doja_classes.zip");
 				
 				// カレントフォルダをアプリケーションフォルダに移動する。
 				Directory.SetCurrentDirectory(Application.StartupPath);
 
 				tr.PreProcess(nesFile, chkOptimFlgReg.Checked);
-				tr.Execute(nesFile, @".\src\NES.java");
+				tr.Execute(nesFile, @"./src/NES.java");
 
 				try {
-					Directory.Delete(@".\classes", true);
+					Directory.Delete(@"./classes", true);
 				} catch {};
 				try {
-					Directory.CreateDirectory(@".\classes");
+					Directory.CreateDirectory(@"./classes");
 				} catch {};
 				try {
-					Directory.CreateDirectory(@".\bin");
+					Directory.CreateDirectory(@"./bin");
 				} catch {};
 
 				// javac.exeを起動する
-				string javacArgs = string.Format("-g:none -classpath \"{0}\";\"{1}\" -sourcepath src -d classes\\ src\\Main.java",
-					dojaClassesFolder, dojaClassesZipFile);
+				string javacArgs = string.Format("-g:none -classpath \"{0}\"{2}\"{1}\" -sourcepath src -d classes/ src/Main.java",
+					dojaClassesFolder, dojaClassesZipFile, Path.PathSeparator);
 				Process javaProcess= new Process();
 				javaProcess.StartInfo.UseShellExecute = false;
 				javaProcess.StartInfo.RedirectStandardOutput = true;
 				javaProcess.StartInfo.RedirectStandardError = true;
 				javaProcess.StartInfo.CreateNoWindow = true;
-				javaProcess.StartInfo.FileName  = Path.Combine(txtJavaSDK.Text, "javac.exe");
+				javaProcess.StartInfo.FileName  = Path.Combine(txtJavaSDK.Text, "javac");
 				javaProcess.StartInfo.Arguments = javacArgs;
 				javaProcess.Start();
 				string javaError = javaProcess.StandardError.ReadToEnd();
@@ -1165,13 +1165,13 @@ namespace TRS {
 
 				// 一時フォルダを削除した後、一時フォルダ（tmp）にプログラム本体、NESファイル、アイコンをコピーする
 				try {
-					foreach(string file in Directory.GetFiles(@".\tmp", "*.*", SearchOption.AllDirectories)) {
+					foreach(string file in Directory.GetFiles(@"./tmp", "*.*", SearchOption.AllDirectories)) {
 						File.SetAttributes(file, FileAttributes.Normal);
 					}
-					Directory.Delete(@".\tmp", true);
+					Directory.Delete(@"./tmp", true);
 				} catch(DirectoryNotFoundException) {}
-				Directory.CreateDirectory(@".\tmp");
-				File.Copy(txtNesFile.Text, Path.Combine(@".\tmp", Path.GetFileName(txtNesFile.Text)), true);
+				Directory.CreateDirectory(@"./tmp");
+				File.Copy(txtNesFile.Text, Path.Combine(@"./tmp", Path.GetFileName(txtNesFile.Text)), true);
 				// アイコンをコピーする
 				string iconBigFileName   = "icon1.gif";	// jal.propertiesに指定したファイル名
 				string iconSmallFileName = "icon2.gif";	// jal.propertiesに指定したファイル名
@@ -1181,32 +1181,32 @@ namespace TRS {
 						// GIF形式かつ96*96サイズの場合はGIFファイルをそのままコピーする
 						if( pictBig.RawFormat.Equals(System.Drawing.Imaging.ImageFormat.Gif) &&
 							pictBig.Width == 96 && pictBig.Height == 96) {
-							File.Copy(txtIconBigFileName.Text, @".\tmp\" + iconBigFileName, true);
+							File.Copy(txtIconBigFileName.Text, @"./tmp/" + iconBigFileName, true);
 						} else {
 							// BitmapにRenderし、埋め込む
 							Bitmap bitBig		= new Bitmap(96, 96);
 							Graphics graphBig	= Graphics.FromImage(bitBig);
 							graphBig.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
 							graphBig.DrawImage(pictBig, 0,0, 96,96);
-							bitBig.Save(@".\tmp\" + iconBigFileName, System.Drawing.Imaging.ImageFormat.Gif);
+							bitBig.Save(@"./tmp/" + iconBigFileName, System.Drawing.Imaging.ImageFormat.Gif);
 						}
 						Image pictSmall		= Image.FromFile(txtIconSmallFileName.Text);
 						// GIF形式かつ48*48サイズの場合はGIFファイルをそのままコピーする
 						if( pictSmall.RawFormat.Equals(System.Drawing.Imaging.ImageFormat.Gif) &&
 							pictSmall.Width == 48 && pictSmall.Height == 48) {
-							File.Copy(txtIconSmallFileName.Text, @".\tmp\" + iconSmallFileName, true);
+							File.Copy(txtIconSmallFileName.Text, @"./tmp/" + iconSmallFileName, true);
 						} else {
 							// BitmapにRenderし、埋め込む
 							Bitmap bitSmall		= new Bitmap(48, 48);
 							Graphics graphSmall	= Graphics.FromImage(bitSmall);
 							graphSmall.InterpolationMode= System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
 							graphSmall.DrawImage(pictSmall, 0,0, 48,48);
-							bitSmall.Save(@".\tmp\" + iconSmallFileName, System.Drawing.Imaging.ImageFormat.Gif);
+							bitSmall.Save(@"./tmp/" + iconSmallFileName, System.Drawing.Imaging.ImageFormat.Gif);
 						}
 					}
 					if(rbIconAuto.Checked) {
 						FCC.NESImageRender render = new FCC.NESImageRender(txtNesFile.Text);
-						render.GetScreenCapture(@".\tmp\icon", 120);
+						render.GetScreenCapture(@"./tmp/icon", 120);
 					}
 					if(rbIconNon.Checked) {
 						iconBigFileName   = "";
@@ -1215,17 +1215,17 @@ namespace TRS {
 				}
 				// classファイルすべてからコメントなどを取り除くためにverifyする
 				string classesBaseName = "";
-				foreach(string file in Directory.GetFiles(@".\classes", "*.class", SearchOption.TopDirectoryOnly)) {
+				foreach(string file in Directory.GetFiles(@"./classes", "*.class", SearchOption.TopDirectoryOnly)) {
 					classesBaseName += Path.GetFileNameWithoutExtension(file) + " ";
 				}
-				string verifyArgs = string.Format("-d tmp -classpath classes;{0};{1} {2}",
-					dojaClassesFolder, dojaClassesZipFile, classesBaseName);
+				string verifyArgs = string.Format("-d tmp -classpath classes{3}{0}{3}{1} {2}",
+					dojaClassesFolder, dojaClassesZipFile, classesBaseName, Path.PathSeparator);
 				Process verifyProcess			= new Process();
 				verifyProcess.StartInfo.UseShellExecute	= false;
 				verifyProcess.StartInfo.RedirectStandardOutput	= true;
 				verifyProcess.StartInfo.RedirectStandardError	= true;
 				verifyProcess.StartInfo.CreateNoWindow	= true;
-				verifyProcess.StartInfo.FileName		= Path.Combine(txtDoJaFolder.Text, @"bin\preverify.exe");
+				verifyProcess.StartInfo.FileName		= Path.Combine(txtDoJaFolder.Text, @"bin/preverify");
 				verifyProcess.StartInfo.Arguments		= verifyArgs;
 				verifyProcess.Start();
 				string verifyError		= verifyProcess.StandardError.ReadToEnd();
@@ -1235,20 +1235,20 @@ namespace TRS {
 					return;
 				}
 				// 実行ファイルをコピー
-				foreach(string file in Directory.GetFiles(@".\res", "*.*", SearchOption.TopDirectoryOnly)) {
-					string to = Path.Combine(@".\tmp", Path.GetFileName(file));
+				foreach(string file in Directory.GetFiles(@"./res", "*.*", SearchOption.TopDirectoryOnly)) {
+					string to = Path.Combine(@"./tmp", Path.GetFileName(file));
 					File.Copy(file, to, true);
 				}
 				// jarファイルを作成する
 				string jarFile = txtJarFileName.Text;	// 直後に変更してしまいます。
-				Directory.SetCurrentDirectory(Path.Combine(Application.StartupPath, @".\tmp"));
-				string jarArgs = string.Format("cvMf \"..\\bin\\{0}\" *.*", jarFile);
+				Directory.SetCurrentDirectory(Path.Combine(Application.StartupPath, @"./tmp"));
+				string jarArgs = string.Format("cvMf \"../bin/{0}\" .", jarFile);
 				Process jarProcess			= new Process();
 				jarProcess.StartInfo.UseShellExecute	= false;
 				jarProcess.StartInfo.RedirectStandardOutput	= true;
 				jarProcess.StartInfo.RedirectStandardError	= true;
 				jarProcess.StartInfo.CreateNoWindow	= true;
-				jarProcess.StartInfo.FileName			= Path.Combine(txtJavaSDK.Text, "jar.exe");
+				jarProcess.StartInfo.FileName			= Path.Combine(txtJavaSDK.Text, "jar");
 				jarProcess.StartInfo.Arguments			= jarArgs;
 				jarProcess.Start();
 				string jarError		= jarProcess.StandardError.ReadToEnd();
@@ -1259,7 +1259,7 @@ namespace TRS {
 				}
 				Directory.SetCurrentDirectory(Application.StartupPath);
 				// 素材ファイル（jal.properties）を作成する
-				FileInfo jarFileInfo	= new FileInfo(@".\bin\" + jarFile);
+				FileInfo jarFileInfo	= new FileInfo(@"./bin/" + jarFile);
 				string jamFile			= Path.GetFileNameWithoutExtension(jarFile) + ".jam";
 				string drawArea			= "";
 				if(rbScreenV.Checked) {
@@ -1285,11 +1285,11 @@ namespace TRS {
 				if(iconSmallFileName + iconBigFileName != "") {
 					sb.AppendLine("AppIcon = " + iconBigFileName + "," + iconSmallFileName);
 				}
-				File.WriteAllText(@"bin\" + jamFile, sb.ToString(), Encoding.GetEncoding("Shift_JIS"));
+				File.WriteAllText(@"bin/" + jamFile, sb.ToString(), Encoding.GetEncoding("Shift_JIS"));
 				
 				// 完成した、jarファイル、jamファイルを出力フォルダへコピーする
-				File.Copy(@".\bin\" + jarFile, Path.Combine(txtOutputFolder.Text, jarFile), true);
-				File.Copy(@".\bin\" + jamFile, Path.Combine(txtOutputFolder.Text, jamFile), true);
+				File.Copy(@"./bin/" + jarFile, Path.Combine(txtOutputFolder.Text, jarFile), true);
+				File.Copy(@"./bin/" + jamFile, Path.Combine(txtOutputFolder.Text, jamFile), true);
 
 				// ダウンロードリンク集Webを作成・アップロード
 				{
@@ -1309,11 +1309,11 @@ namespace TRS {
 					}
 					html.AppendLine("</BODY>");
 					html.AppendLine("</HTML>");
-					File.WriteAllText(@".\bin\download.html", html.ToString(), Encoding.GetEncoding("Shift_JIS"));
+					File.WriteAllText(@"./bin/download.html", html.ToString(), Encoding.GetEncoding("Shift_JIS"));
 					if(chkFTPUpload.Checked) {
-						FTPUpload(@".\bin\" + jarFile);
-						FTPUpload(@".\bin\" + jamFile);
-						FTPUpload(@".\bin\download.html");
+						FTPUpload(@"./bin/" + jarFile);
+						FTPUpload(@"./bin/" + jamFile);
+						FTPUpload(@"./bin/download.html");
 					}
 
 					// ダウンロードリンク集にアクセスするかメッセージを表示する
@@ -1321,7 +1321,7 @@ namespace TRS {
 					if(!string.IsNullOrEmpty(Config.Instance.HTTPURL)) {
 						url = Config.Instance.HTTPURL.TrimEnd(new char[]{'/', '\\'}) + "/download.html";
 					}
-					using(FormResult rs = new FormResult(url, @".\bin\" + jamFile)) {
+					using(FormResult rs = new FormResult(url, @"./bin/" + jamFile)) {
 						rs.ShowDialog();
 					}
 				}
@@ -1380,7 +1380,7 @@ namespace TRS {
 		/// </summary>
 		private List<string[]> GetJamAppNames() {
 			List<string[]> results = new List<string[]>();
-			foreach(string file in Directory.GetFiles(@".\bin", "*.jam", SearchOption.TopDirectoryOnly)) {
+			foreach(string file in Directory.GetFiles(@"./bin", "*.jam", SearchOption.TopDirectoryOnly)) {
 				string[] lines = File.ReadAllLines(file, Encoding.GetEncoding("Shift_JIS"));
 				foreach(string line in lines) {
 					string appName = "";
