@@ -107,10 +107,14 @@ namespace Tests
             return path;
         }
 
+        /// <summary>
+        /// テストごとの一時フォルダ（テストの終わりに消す）。
+        /// </summary>
         public static string NewFolder()
         {
             string folder = Path.Combine(Path.GetTempPath(), "fcc-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
+            AppDomain.CurrentDomain.DomainUnload += (sender, e) => Directory.Delete(folder, true);
             return folder;
         }
     }
