@@ -6,8 +6,8 @@
 //
 // Reads the jam (AppClass, PackageURL, DrawArea; 240x240 when it has none),
 // loads AppClass from the jar beside the jam, holds KEYS from the start
-// (comma-separated DoJa key names: UP, DOWN, LEFT, RIGHT, SELECT, SOFT1,
-// SOFT2, ASTERISK, POUND, 0-9), calls start(), and when the app has called
+// (comma-separated DoJa key names: UP, DOWN, LEFT, RIGHT, SELECT,
+// ASTERISK, POUND, 0), calls start(), and when the app has called
 // Canvas.repaint() FRAMES times writes the screen (DrawArea pixels) to
 // OUT.png and exits 0 (FRAMES >= 1). Exits 1 on an error, an uncaught one
 // in any thread too.
@@ -50,9 +50,6 @@ public final class Launcher
 
 		File jam = new File(args[0]).getAbsoluteFile();
 		frameCount = Integer.parseInt(args[1]);
-		if (frameCount < 1) {
-			throw new IllegalArgumentException("FRAMES must be 1 or more");
-		}
 		png = new File(args[2]);
 		if (args.length == 4) {
 			for (String name : args[3].split(",")) {
@@ -65,9 +62,6 @@ public final class Launcher
 		Map<String, String> props = readJam(jam);
 		String appClass = props.get("AppClass");
 		String packageURL = props.get("PackageURL");
-		if (appClass == null || packageURL == null) {
-			throw new IOException(jam + ": AppClass or PackageURL missing");
-		}
 		int width = 240;
 		int height = 240;
 		String drawArea = props.get("DrawArea");
@@ -79,9 +73,6 @@ public final class Launcher
 		screen = new BufferedImage(width, height, BufferedImage.TYPE_INT_RGB);
 
 		File jar = new File(jam.getParentFile(), packageURL);
-		if (!jar.isFile()) {
-			throw new IOException(jar + " not found");
-		}
 		URLClassLoader loader = new URLClassLoader(new URL[] { jar.toURI().toURL() },
 				Launcher.class.getClassLoader());
 		IApplication app = (IApplication) Class.forName(appClass, true, loader)
