@@ -142,10 +142,10 @@ namespace Tests
             Assert.Equal(0x10000 * 4, new FileInfo(rom + "executeCount.bin").Length);
             using (BinaryReader br = new BinaryReader(File.OpenRead(rom + "jumpIn.bin")))
             {
-                br.BaseStream.Position = 0xC05D * 4;
+                br.BaseStream.Position = 0xC060 * 4;
                 Assert.True(br.ReadUInt32() > 0);
             }
-            Assert.Contains("C05D\t\t", File.ReadAllText(rom + "executeCount.txt"));
+            Assert.Contains("C060\t\t", File.ReadAllText(rom + "executeCount.txt"));
             Assert.True(File.Exists(rom + "jumpIn.txt"));
             Assert.Contains("total flame count=", File.ReadAllText(rom + "Summry.txt"));
         }

@@ -5,7 +5,7 @@ namespace Tests
 {
     /// <summary>
     /// テスト用の小さなマッパー0のROM（PRG 16KB, CHR 8KB）をバイト列で作る。
-    /// 1行目のタイルを水色で描き、スプライト0（赤）をパッドの右キーで右へ動かす。
+    /// 1行目のタイルを水色で描き、スプライト0（赤）をパッドの左右キーで動かす。
     /// </summary>
     static class NesRom
     {
@@ -44,35 +44,44 @@ namespace Tests
             0x8D, 0x01, 0x02,       // C03B STA $0201
             0xA9, 0x00,             // C03E LDA #$00
             0x8D, 0x02, 0x02,       // C040 STA $0202
-            0xA9, SpriteX,          // C043 LDA #$20
-            0x8D, 0x03, 0x02,       // C045 STA $0203
-            0xAD, 0x02, 0x20,       // C048 LDA $2002
-            0xA9, 0x00,             // C04B LDA #$00
-            0x8D, 0x05, 0x20,       // C04D STA $2005
+            0xA9, SpriteX / 8,      // C043 LDA #$04      4タイル目
+            0x0A,                   // C045 ASL A
+            0x0A,                   // C046 ASL A
+            0x0A,                   // C047 ASL A         ×8
+            0x8D, 0xFF, 0x1F,       // C048 STA $1FFF     $07FF のミラー
+            0xAD, 0x02, 0x20,       // C04B LDA $2002
+            0xA9, 0x00,             // C04E LDA #$00
             0x8D, 0x05, 0x20,       // C050 STA $2005
-            0xA9, 0x80,             // C053 LDA #$80
-            0x8D, 0x00, 0x20,       // C055 STA $2000
-            0xA9, 0x18,             // C058 LDA #$18
-            0x8D, 0x01, 0x20,       // C05A STA $2001
-            0x4C, 0x5D, 0xC0,       // C05D JMP $C05D
+            0x8D, 0x05, 0x20,       // C053 STA $2005
+            0xA9, 0x80,             // C056 LDA #$80
+            0x8D, 0x00, 0x20,       // C058 STA $2000
+            0xA9, 0x18,             // C05B LDA #$18
+            0x8D, 0x01, 0x20,       // C05D STA $2001
+            0x4C, 0x60, 0xC0,       // C060 JMP $C060
+            // パッドの次のボタンをキャリーに返す
+            0xAD, 0x16, 0x40,       // C063 LDA $4016
+            0x4A,                   // C066 LSR A
+            0x60,                   // C067 RTS
             // NMI
-            0xA9, 0x01,             // C060 LDA #$01
-            0x8D, 0x16, 0x40,       // C062 STA $4016
-            0xA9, 0x00,             // C065 LDA #$00
-            0x8D, 0x16, 0x40,       // C067 STA $4016
-            0xA2, 0x08,             // C06A LDX #$08
-            0xAD, 0x16, 0x40,       // C06C LDA $4016
-            0x4A,                   // C06F LSR A
-            0x26, 0x10,             // C070 ROL $10
-            0xCA,                   // C072 DEX
-            0xD0, 0xF7,             // C073 BNE $C06C
-            0xA5, 0x10,             // C075 LDA $10
-            0x29, 0x01,             // C077 AND #$01
-            0xF0, 0x03,             // C079 BEQ $C07E
-            0xEE, 0x03, 0x02,       // C07B INC $0203
-            0xA9, 0x02,             // C07E LDA #$02
-            0x8D, 0x14, 0x40,       // C080 STA $4014
-            0x40,                   // C083 RTI
+            0xA9, 0x01,             // C068 LDA #$01
+            0x8D, 0x16, 0x40,       // C06A STA $4016
+            0x4A,                   // C06D LSR A
+            0x8D, 0x16, 0x40,       // C06E STA $4016
+            0xA2, 0x06,             // C071 LDX #$06
+            0x20, 0x63, 0xC0,       // C073 JSR $C063     A, B, セレクト, スタート, 上, 下
+            0xCA,                   // C076 DEX
+            0xD0, 0xFA,             // C077 BNE $C073
+            0x20, 0x63, 0xC0,       // C079 JSR $C063     左
+            0x90, 0x03,             // C07C BCC $C081
+            0xCE, 0xFF, 0x07,       // C07E DEC $07FF
+            0x20, 0x63, 0xC0,       // C081 JSR $C063     右
+            0x90, 0x03,             // C084 BCC $C089
+            0xEE, 0xFF, 0x07,       // C086 INC $07FF
+            0xAD, 0xFF, 0x07,       // C089 LDA $07FF
+            0x8D, 0x03, 0x02,       // C08C STA $0203
+            0xA9, 0x02,             // C08F LDA #$02
+            0x8D, 0x14, 0x40,       // C091 STA $4014
+            0x40,                   // C094 RTI
         };
 
         /// <summary>
@@ -92,7 +101,7 @@ namespace Tests
                 palette[0x11] = 0x16;
                 Array.Copy(palette, 0, rom, 16 + 0x100, 32);
             }
-            int nmi = prg == null ? 0xC060 : 0xC000;
+            int nmi = prg == null ? 0xC068 : 0xC000;
             byte[] vectors = { (byte)nmi, (byte)(nmi >> 8), 0x00, 0xC0, 0x00, 0xC0 };
             Array.Copy(vectors, 0, rom, 16 + 0x3FFA, 6);
             for (int i = 0; i < 8; i++) rom[16 + 0x4000 + 0x10 + i] = 0xFF; // タイル1: 色1

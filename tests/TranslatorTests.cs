@@ -37,11 +37,14 @@ namespace Tests
             Assert.Contains("case 0xC004: clk -= 4; t = a = ppu.GetStatusRegister();", java);
             Assert.Contains("case 0xC00B: clk -= 4; ppu.SetPPUMemoryAddress(a);", java);
             Assert.Contains("case 0xC007: clk -= 2; if ((t & 0x80) == 0) { clk--; pc = 0xC004; continue; }", java);
-            Assert.Contains("case 0xC05D: clk -= 3; pc = 0xC05D; continue;", java);
-            Assert.Contains("case 0xC080: clk -= 4; ppu.DMA(this, a); clk -= 512;", java);
-            // LSR A のキャリーは ROL が読むので残し、ROL のキャリーは誰も読まないので落とす
-            Assert.Contains("case 0xC06F: clk -= 2; c = (a & 1); a >>= 1;", java);
-            Assert.Contains("case 0xC070: clk -= 5; m = wram[16]; t = ((m << 1) | c) & 0xFF; wram[16] = t;", java);
+            Assert.Contains("case 0xC060: clk -= 3; pc = 0xC060; continue;", java);
+            Assert.Contains("case 0xC091: clk -= 4; ppu.DMA(this, a); clk -= 512;", java);
+            // $07FF のミラー $1FFF への書き込みは WRAM へ
+            Assert.Contains("case 0xC048: clk -= 4; wram[8191 & 0x7FF] = a;", java);
+            // LSR A のキャリーは RTS の先で読むので残し、次の ASL A が書き直すキャリーは落とす
+            Assert.Contains("case 0xC066: clk -= 2; c = (a & 1); t = a >>= 1;", java);
+            Assert.Contains("case 0xC045: clk -= 2; a = (a << 1) & 0xFF;", java);
+            Assert.Contains("case 0xC047: clk -= 2; c = a >> 7; a = (a << 1) & 0xFF;", java);
             Assert.EndsWith("\t}\n}\n", java.Replace("\r", ""));
         }
 
@@ -72,11 +75,11 @@ namespace Tests
             Assert.DoesNotContain("case 0xC001:", java);
             Assert.Contains("clk -= 6; if ((t & 0x80) == 0) { clk--; pc = 0xC004; continue; }", java);
             // 実行されない命令（右キーで動かす INC、パレットのデータ）は書かず、そこへは pc を渡して抜ける
-            Assert.DoesNotContain("case 0xC07B:", java);
-            Assert.Contains("if (t <= 0) { clk--; pc = 0xC07E; continue; }pc = 0xC07B; continue;", java);
+            Assert.DoesNotContain("case 0xC086:", java);
+            Assert.Contains("if (c == 0) { clk--; pc = 0xC089; continue; }pc = 0xC086; continue;", java);
             Assert.DoesNotContain("0xC100", java);
             // continue の後の命令は case が無いと届かない（javac が拒む）
-            Assert.Contains("case 0xC060: a = 1;", java);
+            Assert.Contains("case 0xC068: a = 1;", java);
         }
     }
 }

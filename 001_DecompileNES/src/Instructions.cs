@@ -29,7 +29,7 @@ namespace TRS
             Add(new Instruction(0x0A, 1, 2, 0, 0, AddressingMode.Accumulator, "ASL_A", false, false, false, 0, Flag.N | Flag.Z | Flag.C));
             Add(new Instruction(0x0D, 3, 4, 0, 0, AddressingMode.Absolute, "ORA", false, false, false, 0, Flag.N | Flag.Z));
             Add(new Instruction(0x0E, 3, 6, 0, 0, AddressingMode.Absolute, "ASL", false, false, false, 0, Flag.N | Flag.Z | Flag.C));
-            Add(new Instruction(0x10, 2, 2, 0, 1, AddressingMode.Relative, "BPL", false, true, true, Flag.N, 0));
+            Add(new Instruction(0x10, 2, 2, 0, 1, AddressingMode.Relative, "BPL", false, true, true, Flag.N | Flag.V | Flag.Z | Flag.C, 0));
             Add(new Instruction(0x11, 2, 5, 1, 0, AddressingMode.IndirectY, "ORA", false, false, false, 0, Flag.N | Flag.Z));
             Add(new Instruction(0x15, 2, 4, 0, 0, AddressingMode.ZeroPageX, "ORA", false, false, false, 0, Flag.N | Flag.Z));
             Add(new Instruction(0x16, 2, 6, 0, 0, AddressingMode.ZeroPageX, "ASL", false, false, false, 0, Flag.N | Flag.Z | Flag.C));
@@ -37,7 +37,7 @@ namespace TRS
             Add(new Instruction(0x19, 3, 4, 1, 0, AddressingMode.AbsoluteY, "ORA", false, false, false, 0, Flag.N | Flag.Z));
             Add(new Instruction(0x1D, 3, 4, 1, 0, AddressingMode.AbsoluteX, "ORA", false, false, false, 0, Flag.N | Flag.Z));
             Add(new Instruction(0x1E, 3, 6, 0, 0, AddressingMode.AbsoluteX, "ASL", false, false, false, 0, Flag.N | Flag.Z | Flag.C));
-            Add(new Instruction(0x20, 3, 6, 0, 0, AddressingMode.Absolute, "JSR", true, false, true, 0, 0));
+            Add(new Instruction(0x20, 3, 6, 0, 0, AddressingMode.Absolute, "JSR", true, false, true, Flag.N | Flag.V | Flag.Z | Flag.C, 0));
             Add(new Instruction(0x21, 2, 6, 0, 0, AddressingMode.IndirectX, "AND", false, false, false, 0, Flag.N | Flag.Z));
             Add(new Instruction(0x24, 2, 3, 0, 0, AddressingMode.ZeroPage, "BIT", false, false, false, 0, Flag.N | Flag.V | Flag.Z));
             Add(new Instruction(0x25, 2, 3, 0, 0, AddressingMode.ZeroPage, "AND", false, false, false, 0, Flag.N | Flag.Z));
@@ -48,7 +48,7 @@ namespace TRS
             Add(new Instruction(0x2C, 3, 4, 0, 0, AddressingMode.Absolute, "BIT", false, false, false, 0, Flag.N | Flag.V | Flag.Z));
             Add(new Instruction(0x2D, 3, 4, 0, 0, AddressingMode.Absolute, "AND", false, false, false, 0, Flag.N | Flag.Z));
             Add(new Instruction(0x2E, 3, 6, 0, 0, AddressingMode.Absolute, "ROL", false, false, false, Flag.C, Flag.N | Flag.Z | Flag.C));
-            Add(new Instruction(0x30, 2, 2, 0, 1, AddressingMode.Relative, "BMI", false, true, true, Flag.N, 0));
+            Add(new Instruction(0x30, 2, 2, 0, 1, AddressingMode.Relative, "BMI", false, true, true, Flag.N | Flag.V | Flag.Z | Flag.C, 0));
             Add(new Instruction(0x31, 2, 5, 1, 0, AddressingMode.IndirectY, "AND", false, false, false, 0, Flag.N | Flag.Z));
             Add(new Instruction(0x35, 2, 4, 0, 0, AddressingMode.ZeroPageX, "AND", false, false, false, 0, Flag.N | Flag.Z));
             Add(new Instruction(0x36, 2, 6, 0, 0, AddressingMode.ZeroPageX, "ROL", false, false, false, Flag.C, Flag.N | Flag.Z | Flag.C));
@@ -63,10 +63,10 @@ namespace TRS
             Add(new Instruction(0x48, 1, 3, 0, 0, AddressingMode.Implied, "PHA", false, false, false, 0, 0));
             Add(new Instruction(0x49, 2, 2, 0, 0, AddressingMode.Immediate, "EOR", false, false, false, 0, Flag.N | Flag.Z));
             Add(new Instruction(0x4A, 1, 2, 0, 0, AddressingMode.Accumulator, "LSR_A", false, false, false, 0, Flag.N | Flag.Z | Flag.C));
-            Add(new Instruction(0x4C, 3, 3, 0, 0, AddressingMode.Absolute, "JMP", true, false, false, 0, 0));
+            Add(new Instruction(0x4C, 3, 3, 0, 0, AddressingMode.Absolute, "JMP", true, false, false, Flag.N | Flag.V | Flag.Z | Flag.C, 0));
             Add(new Instruction(0x4D, 3, 4, 0, 0, AddressingMode.Absolute, "EOR", false, false, false, 0, Flag.N | Flag.Z));
             Add(new Instruction(0x4E, 3, 6, 0, 0, AddressingMode.Absolute, "LSR", false, false, false, 0, Flag.N | Flag.Z | Flag.C));
-            Add(new Instruction(0x50, 2, 2, 0, 1, AddressingMode.Relative, "BVC", false, true, true, Flag.V, 0));
+            Add(new Instruction(0x50, 2, 2, 0, 1, AddressingMode.Relative, "BVC", false, true, true, Flag.N | Flag.V | Flag.Z | Flag.C, 0));
             Add(new Instruction(0x51, 2, 5, 1, 0, AddressingMode.IndirectY, "EOR", false, false, false, 0, Flag.N | Flag.Z));
             Add(new Instruction(0x55, 2, 4, 0, 0, AddressingMode.ZeroPageX, "EOR", false, false, false, 0, Flag.N | Flag.Z));
             Add(new Instruction(0x56, 2, 6, 0, 0, AddressingMode.ZeroPageX, "LSR", false, false, false, 0, Flag.N | Flag.Z | Flag.C));
@@ -74,17 +74,17 @@ namespace TRS
             Add(new Instruction(0x59, 3, 4, 1, 0, AddressingMode.AbsoluteY, "EOR", false, false, false, 0, Flag.N | Flag.Z));
             Add(new Instruction(0x5D, 3, 4, 1, 0, AddressingMode.AbsoluteX, "EOR", false, false, false, 0, Flag.N | Flag.Z));
             Add(new Instruction(0x5E, 3, 6, 0, 0, AddressingMode.AbsoluteX, "LSR", false, false, false, 0, Flag.N | Flag.Z | Flag.C));
-            Add(new Instruction(0x60, 1, 6, 0, 0, AddressingMode.Implied, "RTS", true, false, false, 0, 0));
+            Add(new Instruction(0x60, 1, 6, 0, 0, AddressingMode.Implied, "RTS", true, false, false, Flag.N | Flag.V | Flag.Z | Flag.C, 0));
             Add(new Instruction(0x61, 2, 6, 0, 0, AddressingMode.IndirectX, "ADC", false, false, false, Flag.C | Flag.D, Flag.N | Flag.V | Flag.Z | Flag.C));
             Add(new Instruction(0x65, 2, 3, 0, 0, AddressingMode.ZeroPage, "ADC", false, false, false, Flag.C | Flag.D, Flag.N | Flag.V | Flag.Z | Flag.C));
             Add(new Instruction(0x66, 2, 5, 0, 0, AddressingMode.ZeroPage, "ROR", false, false, false, Flag.C, Flag.N | Flag.Z | Flag.C));
             Add(new Instruction(0x68, 1, 4, 0, 0, AddressingMode.Implied, "PLA", false, false, false, 0, Flag.N | Flag.Z));
             Add(new Instruction(0x69, 2, 2, 0, 0, AddressingMode.Immediate, "ADC", false, false, false, Flag.C | Flag.D, Flag.N | Flag.V | Flag.Z | Flag.C));
             Add(new Instruction(0x6A, 1, 2, 0, 0, AddressingMode.Accumulator, "ROR_A", false, false, false, Flag.C, Flag.N | Flag.Z | Flag.C));
-            Add(new Instruction(0x6C, 3, 5, 0, 0, AddressingMode.Indirect, "JMP", true, false, false, 0, 0));
+            Add(new Instruction(0x6C, 3, 5, 0, 0, AddressingMode.Indirect, "JMP", true, false, false, Flag.N | Flag.V | Flag.Z | Flag.C, 0));
             Add(new Instruction(0x6D, 3, 4, 0, 0, AddressingMode.Absolute, "ADC", false, false, false, Flag.C | Flag.D, Flag.N | Flag.V | Flag.Z | Flag.C));
             Add(new Instruction(0x6E, 3, 6, 0, 0, AddressingMode.Absolute, "ROR", false, false, false, Flag.C, Flag.N | Flag.Z | Flag.C));
-            Add(new Instruction(0x70, 2, 2, 0, 1, AddressingMode.Relative, "BVS", false, true, true, Flag.V, 0));
+            Add(new Instruction(0x70, 2, 2, 0, 1, AddressingMode.Relative, "BVS", false, true, true, Flag.N | Flag.V | Flag.Z | Flag.C, 0));
             Add(new Instruction(0x71, 2, 5, 1, 0, AddressingMode.IndirectY, "ADC", false, false, false, Flag.C | Flag.D, Flag.N | Flag.V | Flag.Z | Flag.C));
             Add(new Instruction(0x75, 2, 4, 0, 0, AddressingMode.ZeroPageX, "ADC", false, false, false, Flag.C | Flag.D, Flag.N | Flag.V | Flag.Z | Flag.C));
             Add(new Instruction(0x76, 2, 6, 0, 0, AddressingMode.ZeroPageX, "ROR", false, false, false, Flag.C, Flag.N | Flag.Z | Flag.C));
@@ -101,7 +101,7 @@ namespace TRS
             Add(new Instruction(0x8C, 3, 4, 0, 0, AddressingMode.Absolute, "STY", false, false, false, 0, 0));
             Add(new Instruction(0x8D, 3, 4, 0, 0, AddressingMode.Absolute, "STA", false, false, false, 0, 0));
             Add(new Instruction(0x8E, 3, 4, 0, 0, AddressingMode.Absolute, "STX", false, false, false, 0, 0));
-            Add(new Instruction(0x90, 2, 2, 0, 1, AddressingMode.Relative, "BCC", false, true, true, Flag.C, 0));
+            Add(new Instruction(0x90, 2, 2, 0, 1, AddressingMode.Relative, "BCC", false, true, true, Flag.N | Flag.V | Flag.Z | Flag.C, 0));
             Add(new Instruction(0x91, 2, 5, 0, 0, AddressingMode.IndirectY, "STA", false, false, false, 0, 0));
             Add(new Instruction(0x94, 2, 4, 0, 0, AddressingMode.ZeroPageX, "STY", false, false, false, 0, 0));
             Add(new Instruction(0x95, 2, 4, 0, 0, AddressingMode.ZeroPageX, "STA", false, false, false, 0, 0));
@@ -122,7 +122,7 @@ namespace TRS
             Add(new Instruction(0xAC, 3, 4, 0, 0, AddressingMode.Absolute, "LDY", false, false, false, 0, Flag.N | Flag.Z));
             Add(new Instruction(0xAD, 3, 4, 0, 0, AddressingMode.Absolute, "LDA", false, false, false, 0, Flag.N | Flag.Z));
             Add(new Instruction(0xAE, 3, 4, 0, 0, AddressingMode.Absolute, "LDX", false, false, false, 0, Flag.N | Flag.Z));
-            Add(new Instruction(0xB0, 2, 2, 0, 1, AddressingMode.Relative, "BCS", false, true, true, Flag.C, 0));
+            Add(new Instruction(0xB0, 2, 2, 0, 1, AddressingMode.Relative, "BCS", false, true, true, Flag.N | Flag.V | Flag.Z | Flag.C, 0));
             Add(new Instruction(0xB1, 2, 5, 1, 0, AddressingMode.IndirectY, "LDA", false, false, false, 0, Flag.N | Flag.Z));
             Add(new Instruction(0xB4, 2, 4, 0, 0, AddressingMode.ZeroPageX, "LDY", false, false, false, 0, Flag.N | Flag.Z));
             Add(new Instruction(0xB5, 2, 4, 0, 0, AddressingMode.ZeroPageX, "LDA", false, false, false, 0, Flag.N | Flag.Z));
@@ -144,7 +144,7 @@ namespace TRS
             Add(new Instruction(0xCC, 3, 4, 0, 0, AddressingMode.Absolute, "CPY", false, false, false, 0, Flag.N | Flag.Z | Flag.C));
             Add(new Instruction(0xCD, 3, 4, 0, 0, AddressingMode.Absolute, "CMP", false, false, false, 0, Flag.N | Flag.Z | Flag.C));
             Add(new Instruction(0xCE, 3, 6, 0, 0, AddressingMode.Absolute, "DEC", false, false, false, 0, Flag.N | Flag.Z));
-            Add(new Instruction(0xD0, 2, 2, 0, 1, AddressingMode.Relative, "BNE", false, true, true, Flag.Z, 0));
+            Add(new Instruction(0xD0, 2, 2, 0, 1, AddressingMode.Relative, "BNE", false, true, true, Flag.N | Flag.V | Flag.Z | Flag.C, 0));
             Add(new Instruction(0xD1, 2, 5, 1, 0, AddressingMode.IndirectY, "CMP", false, false, false, 0, Flag.N | Flag.Z | Flag.C));
             Add(new Instruction(0xD5, 2, 4, 0, 0, AddressingMode.ZeroPageX, "CMP", false, false, false, 0, Flag.N | Flag.Z | Flag.C));
             Add(new Instruction(0xD6, 2, 6, 0, 0, AddressingMode.ZeroPageX, "DEC", false, false, false, 0, Flag.N | Flag.Z));
@@ -163,7 +163,7 @@ namespace TRS
             Add(new Instruction(0xEC, 3, 4, 0, 0, AddressingMode.Absolute, "CPX", false, false, false, 0, Flag.N | Flag.Z | Flag.C));
             Add(new Instruction(0xED, 3, 4, 0, 0, AddressingMode.Absolute, "SBC", false, false, false, Flag.C | Flag.D, Flag.N | Flag.V | Flag.Z | Flag.C));
             Add(new Instruction(0xEE, 3, 6, 0, 0, AddressingMode.Absolute, "INC", false, false, false, 0, Flag.N | Flag.Z));
-            Add(new Instruction(0xF0, 2, 2, 0, 1, AddressingMode.Relative, "BEQ", false, true, true, Flag.Z, 0));
+            Add(new Instruction(0xF0, 2, 2, 0, 1, AddressingMode.Relative, "BEQ", false, true, true, Flag.N | Flag.V | Flag.Z | Flag.C, 0));
             Add(new Instruction(0xF1, 2, 5, 1, 0, AddressingMode.IndirectY, "SBC", false, false, false, Flag.C | Flag.D, Flag.N | Flag.V | Flag.Z | Flag.C));
             Add(new Instruction(0xF5, 2, 4, 0, 0, AddressingMode.ZeroPageX, "SBC", false, false, false, Flag.C | Flag.D, Flag.N | Flag.V | Flag.Z | Flag.C));
             Add(new Instruction(0xF6, 2, 6, 0, 0, AddressingMode.ZeroPageX, "INC", false, false, false, 0, Flag.N | Flag.Z));

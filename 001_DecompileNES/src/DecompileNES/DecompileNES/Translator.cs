@@ -333,7 +333,7 @@ namespace TRS
 
 		public string GetMemStCd(int address)
 		{
-			if (address < 0x1FFF)
+			if (address <= 0x1FFF)
 			{
 				return "wram[" + address + " & 0x7FF] = <DATA>";
 			}
