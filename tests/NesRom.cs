@@ -85,34 +85,30 @@ namespace Tests
         };
 
         /// <summary>
-        /// ROMのバイト列。prg を渡すとプログラムをそれに替える（$C000から、ベクタはすべて$C000）。
+        /// ROMのバイト列（ベクタは NMI が $C068、RESET と IRQ が $C000）。
         /// </summary>
-        public static byte[] Build(byte[] prg = null, int mapper = 0)
+        public static byte[] Build(int mapper = 0)
         {
             byte[] rom = new byte[16 + 0x4000 + 0x2000];
             byte[] header = { 0x4E, 0x45, 0x53, 0x1A, 1, 1, (byte)((mapper & 0x0F) << 4), (byte)(mapper & 0xF0) };
             Array.Copy(header, rom, header.Length);
             for (int i = 16; i < 16 + 0x4000; i++) rom[i] = 0xFF;
-            Array.Copy(prg ?? Program, 0, rom, 16, (prg ?? Program).Length);
-            if (prg == null)
-            {
-                byte[] palette = new byte[32];
-                palette[1] = 0x21;
-                palette[0x11] = 0x16;
-                Array.Copy(palette, 0, rom, 16 + 0x100, 32);
-            }
-            int nmi = prg == null ? 0xC068 : 0xC000;
-            byte[] vectors = { (byte)nmi, (byte)(nmi >> 8), 0x00, 0xC0, 0x00, 0xC0 };
+            Array.Copy(Program, 0, rom, 16, Program.Length);
+            byte[] palette = new byte[32];
+            palette[1] = 0x21;
+            palette[0x11] = 0x16;
+            Array.Copy(palette, 0, rom, 16 + 0x100, 32);
+            byte[] vectors = { 0x68, 0xC0, 0x00, 0xC0, 0x00, 0xC0 };
             Array.Copy(vectors, 0, rom, 16 + 0x3FFA, 6);
             for (int i = 0; i < 8; i++) rom[16 + 0x4000 + 0x10 + i] = 0xFF; // タイル1: 色1
             return rom;
         }
 
-        public static string Write(string folder, string name, byte[] prg = null, int mapper = 0)
+        public static string Write(string folder, string name, int mapper = 0)
         {
             Directory.CreateDirectory(folder);
             string path = Path.Combine(folder, name);
-            File.WriteAllBytes(path, Build(prg, mapper));
+            File.WriteAllBytes(path, Build(mapper));
             return path;
         }
 
