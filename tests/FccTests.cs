@@ -174,8 +174,9 @@ namespace Tests
             Assert.Equal(0x2000, nesFile.ChrRom.Length);
             Assert.Equal(0, nesFile.Mapper);
             Assert.Equal(0x78, nesFile.PrgRom[0]);
-            nesFile.Load(NesRom.Write(folder, "m1.nes", mapper: 1));
-            Assert.NotEqual(0, nesFile.Mapper);
+            // マッパー番号の下位4ビットはヘッダの7バイト目の上位、上位4ビットは8バイト目の上位
+            nesFile.Load(NesRom.Write(folder, "m66.nes", mapper: 66));
+            Assert.Equal(66, nesFile.Mapper);
         }
 
         [Fact]
@@ -194,6 +195,19 @@ namespace Tests
             nesFile.Load(rom);
             nesFile.SaveChrRomToGif();
             Assert.Equal(9, Directory.GetFiles(Path.Combine(folder, "roms"), "CHRROM*.gif").Length);
+            // CHR ROM が2ページ（16KB）なら、画像は2倍の高さ
+            byte[] twoPages = NesRom.Build();
+            twoPages[5] = 2;
+            Array.Resize(ref twoPages, twoPages.Length + 0x2000);
+            Directory.CreateDirectory(Path.Combine(folder, "two"));
+            File.WriteAllBytes(Path.Combine(folder, "two", "two.nes"), twoPages);
+            NESFile twoPageFile = new NESFile();
+            twoPageFile.Load(Path.Combine(folder, "two", "two.nes"));
+            twoPageFile.SaveChrRomToGif();
+            using (Image sheet = Image.FromFile(Path.Combine(folder, "two", "CHRROM8.gif")))
+            {
+                Assert.Equal(256, sheet.Height);
+            }
 
             File.Copy(rom, "smb.nes");
             byte[] code = new byte[0x8000];

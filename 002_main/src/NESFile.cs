@@ -68,7 +68,7 @@ namespace FCC
         {
             get
             {
-                return (settings[1] & 0xF0) << 4 | ( settings[0] & 0xF0);
+                return (settings[1] & 0xF0) | ( settings[0] >> 4);
             }
         }
 
@@ -120,7 +120,7 @@ namespace FCC
 
         public void SaveChrRomToGif()
         {
-            Bitmap bmp = new Bitmap(32 * 8, 16 * 8, PixelFormat.Format8bppIndexed);
+            Bitmap bmp = new Bitmap(32 * 8, 16 * 8 * Math.Max(1, (int)chrPageSize), PixelFormat.Format8bppIndexed);
             ColorPalette pal = bmp.Palette;
 
             for (int i = 0; i < pal.Entries.Length; i++)
