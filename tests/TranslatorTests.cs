@@ -8,12 +8,13 @@ namespace Tests
     public class TranslatorTests
     {
         readonly string folder = NesRom.NewFolder();
+        Translator tr;
 
         string Translate(string rom, string executeCountFile = null, string jumpInCountFile = null)
         {
             NESFile nesFile = new NESFile();
             nesFile.Load(rom);
-            Translator tr = new Translator();
+            tr = new Translator();
             tr.OrgAddress = 0x10000 - nesFile.PrgSize;
             if (executeCountFile != null) tr.LoadExecuteCountFile(executeCountFile);
             if (jumpInCountFile != null) tr.LoadJumpInCountFile(jumpInCountFile);
@@ -46,6 +47,17 @@ namespace Tests
             Assert.Contains("case 0xC045: clk -= 2; a = (a << 1) & 0xFF;", java);
             Assert.Contains("case 0xC047: clk -= 2; c = a >> 7; a = (a << 1) & 0xFF;", java);
             Assert.EndsWith("\t}\n}\n", java.Replace("\r", ""));
+        }
+
+        [Fact]
+        public void SwitchParamsHoldTheJumpTargets()
+        {
+            Translate(NesRom.Write(folder, "rom.nes"));
+            // DirectJumpRewriter が goto を書き換える飛び先は、JMP も分岐も飛び先のPC
+            var caseParams = System.Linq.Enumerable.SelectMany(tr.SwitchParams, p => p);
+            Assert.Contains(caseParams, p => p.PC == 0xC060 && p.GotoPC == 0xC060);
+            Assert.Contains(caseParams, p => p.PC == 0xC007 && p.GotoPC == 0xC004);
+            Assert.Contains(caseParams, p => p.PC == 0xC07C && p.GotoPC == 0xC081);
         }
 
         [Fact]

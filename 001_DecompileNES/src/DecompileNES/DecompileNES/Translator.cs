@@ -195,7 +195,7 @@ namespace TRS
 			string adrInt = "0x" + (index + this.orgAddress + constant + 1).ToString("X4");
 
 			string adr = "pc = " + adrInt + "; continue";
-			this.caseParams.Add(new CaseParam(index + this.orgAddress, constant));
+			this.caseParams.Add(new CaseParam(index + this.orgAddress, index + this.orgAddress + constant + 1));
 
 			return new AddressingCode(ldmem, stmem, stmem2, adr, adrInt);
 		}
