@@ -98,6 +98,14 @@ namespace Tests
 
             AssertSamePicture(fcc, iappli);
             Assert.Equal(NesRom.SpriteColor, iappli.GetPixel(NesRom.SpriteX + 22, NesRom.SpriteY + 1).ToArgb() & 0xFFFFFF);
+
+            // SEI の後の BRK は、FCC と同じく IRQ ベクタ（$C000）へ行かない: C060 JMP $C095 / C095 BRK / C096 JMP $C095
+            byte[] brk = NesRom.Build();
+            new byte[] { 0x4C, 0x95, 0xC0 }.CopyTo(brk, 16 + 0x60);
+            new byte[] { 0x00, 0x4C, 0x95, 0xC0 }.CopyTo(brk, 16 + 0x95);
+            string brkRom = Path.Combine(folder, "brk.nes");
+            File.WriteAllBytes(brkRom, brk);
+            AssertSamePicture(RunFcc(brkRom, 20, true), RunIAppli(brkRom, 20, "RIGHT", null));
         }
 
         [Fact]

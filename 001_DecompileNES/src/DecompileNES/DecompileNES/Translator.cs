@@ -611,7 +611,7 @@ namespace TRS
 		{
 			return
 @"
-						if ((I & SFLG.I) != 0)
+						if ((I & SFLG.I) == 0)
 						{ 
 							B = SFLG.B;
 							PushStackW(<OPCODEADR> + 2);
