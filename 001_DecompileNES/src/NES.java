@@ -1,5 +1,5 @@
 // NES: the 6502 CPU of the iappli runtime, the Java half of FCC's CPU.cs
-// (002_main/src/main/CPU.cs): registers, memory map, stack, flags, NMI and
+// (002_main/src/CPU.cs): registers, memory map, stack, flags, NMI and
 // ExecuteEmulation, the interpreter that runs whatever the translated code
 // does not cover.
 //

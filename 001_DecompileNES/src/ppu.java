@@ -1,5 +1,5 @@
 // ppu: the picture processing unit of the iappli runtime, the PPU half of
-// FCC's CPU.cs (002_main/src/main/CPU.cs): the registers 0x2000-0x2007, sprite
+// FCC's CPU.cs (002_main/src/CPU.cs): the registers 0x2000-0x2007, sprite
 // DMA (0x4014), the VBlank and sprite 0 flags, and Render, which draws BG and
 // sprites into buffer as CPU.Render does (256x256 pixels, 0xRRGGBB).
 public class ppu
