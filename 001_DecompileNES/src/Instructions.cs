@@ -11,7 +11,7 @@ namespace TRS
         /// <summary>
         /// オペコードをキーにした命令表
         /// </summary>
-        public static readonly Dictionary<int, Instruction> InstractionDictionary = new Dictionary<int, Instruction>();
+        public static readonly Dictionary<int, Instruction> InstructionDictionary = new Dictionary<int, Instruction>();
 
         /// <summary>
         /// 未定義のオペコード
@@ -175,7 +175,7 @@ namespace TRS
 
         private static void Add(Instruction instruction)
         {
-            InstractionDictionary.Add(instruction.Opcode, instruction);
+            InstructionDictionary.Add(instruction.Opcode, instruction);
         }
     }
 }

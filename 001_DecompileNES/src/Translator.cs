@@ -24,7 +24,7 @@ namespace TRS
 		private int clkSum;
 		private bool isCaseLabelRequired;
 
-		private bool IsGelerateWriteLogCode;
+		private bool IsGenerateWriteLogCode;
 
 		private List<CaseParam> caseParams;
 		private List<List<CaseParam>> switchParams;
@@ -33,7 +33,7 @@ namespace TRS
 
 		public Translator()
 		{
-			this.IsGelerateWriteLogCode = Config.Instance.IsGenerateWriteLogCode;
+			this.IsGenerateWriteLogCode = Config.Instance.IsGenerateWriteLogCode;
 			this.switchParams = new List<List<CaseParam>>();
 		}
 
@@ -866,74 +866,74 @@ namespace TRS
 				}
 				for (; index < endIndex; )
 				{
-					Instruction instraction;
-					if (!Instructions.InstractionDictionary.TryGetValue(binaries[index], out instraction))
+					Instruction instruction;
+					if (!Instructions.InstructionDictionary.TryGetValue(binaries[index], out instruction))
 					{
-						instraction = Instructions.NullInstruction;
+						instruction = Instructions.NullInstruction;
 					}
 
-					if ((instraction.ReadFlags & Flag.C) != 0)
+					if ((instruction.ReadFlags & Flag.C) != 0)
 					{
 						createFlags[stateFlags.AdrC] |= Flag.C;
 					}
-					if ((instraction.ReadFlags & Flag.Z) != 0)
+					if ((instruction.ReadFlags & Flag.Z) != 0)
 					{
 						createFlags[stateFlags.AdrZ] |= Flag.Z;
 					}
-					if ((instraction.ReadFlags & Flag.I) != 0)
+					if ((instruction.ReadFlags & Flag.I) != 0)
 					{
 						createFlags[stateFlags.AdrI] |= Flag.I;
 					}
-					if ((instraction.ReadFlags & Flag.D) != 0)
+					if ((instruction.ReadFlags & Flag.D) != 0)
 					{
 						createFlags[stateFlags.AdrD] |= Flag.D;
 					}
-					if ((instraction.ReadFlags & Flag.B) != 0)
+					if ((instruction.ReadFlags & Flag.B) != 0)
 					{
 						createFlags[stateFlags.AdrB] |= Flag.B;
 					}
-					if ((instraction.ReadFlags & Flag.R) != 0)
+					if ((instruction.ReadFlags & Flag.R) != 0)
 					{
 						createFlags[stateFlags.AdrR] |= Flag.R;
 					}
-					if ((instraction.ReadFlags & Flag.V) != 0)
+					if ((instruction.ReadFlags & Flag.V) != 0)
 					{
 						createFlags[stateFlags.AdrV] |= Flag.V;
 					}
-					if ((instraction.ReadFlags & Flag.N) != 0)
+					if ((instruction.ReadFlags & Flag.N) != 0)
 					{
 						createFlags[stateFlags.AdrN] |= Flag.N;
 					}
 
-					if ((instraction.WriteFlags & Flag.C) != 0)
+					if ((instruction.WriteFlags & Flag.C) != 0)
 					{
 						stateFlags.AdrC = index;
 					}
-					if ((instraction.WriteFlags & Flag.Z) != 0)
+					if ((instruction.WriteFlags & Flag.Z) != 0)
 					{
 						stateFlags.AdrZ = index;
 					}
-					if ((instraction.WriteFlags & Flag.I) != 0)
+					if ((instruction.WriteFlags & Flag.I) != 0)
 					{
 						stateFlags.AdrI = index;
 					}
-					if ((instraction.WriteFlags & Flag.D) != 0)
+					if ((instruction.WriteFlags & Flag.D) != 0)
 					{
 						stateFlags.AdrD = index;
 					}
-					if ((instraction.WriteFlags & Flag.B) != 0)
+					if ((instruction.WriteFlags & Flag.B) != 0)
 					{
 						stateFlags.AdrB = index;
 					}
-					if ((instraction.WriteFlags & Flag.R) != 0)
+					if ((instruction.WriteFlags & Flag.R) != 0)
 					{
 						stateFlags.AdrR = index;
 					}
-					if ((instraction.WriteFlags & Flag.V) != 0)
+					if ((instruction.WriteFlags & Flag.V) != 0)
 					{
 						stateFlags.AdrV = index;
 					}
-					if ((instraction.WriteFlags & Flag.N) != 0)
+					if ((instruction.WriteFlags & Flag.N) != 0)
 				    {
 						stateFlags.AdrN = index;
 					}
@@ -966,7 +966,7 @@ namespace TRS
 						}
 					}
 					
-					index += instraction.Length;
+					index += instruction.Length;
 				}
 
 				if (jumpInIndex != -1)
@@ -1063,19 +1063,19 @@ namespace TRS
 					}
 					for (; index < endIndex; )
 					{
-						Instruction instraction;
-						if (!Instructions.InstractionDictionary.TryGetValue(binaries[index], out instraction))
+						Instruction instruction;
+						if (!Instructions.InstructionDictionary.TryGetValue(binaries[index], out instruction))
 						{
-							instraction = Instructions.NullInstruction;
+							instruction = Instructions.NullInstruction;
 						}
 
 						if (this.executeCount == null || this.executeCount[index + this.orgAddress] > this.executeCountThreshold)
 						{
-							string x = this.GetSourceString(instraction, binaries, index, endIndex);
+							string x = this.GetSourceString(instruction, binaries, index, endIndex);
 							sw.WriteLine(x);
 						}
 
-						index += instraction.Length;
+						index += instruction.Length;
 					}
 
 					sw.WriteLine("\t\t\t\t\tdefault: break translation_loop;");
@@ -1098,7 +1098,7 @@ namespace TRS
 			File.Copy(outputFile + "_tmp", outputFile, true);
 			File.Delete(outputFile + "_tmp");
 		}
-		public string GetSourceString(Instruction instraction, byte[] binaries, int index, int endIndex)
+		public string GetSourceString(Instruction instruction, byte[] binaries, int index, int endIndex)
 		{
 			StringBuilder sb = new StringBuilder();
 			if (this.jumpInCount == null || this.jumpInCount[index + this.orgAddress] > 0 || this.isCaseLabelRequired)
@@ -1110,16 +1110,16 @@ namespace TRS
 				sb.Append("\t\t\t\t\t");
 			}
 
-			AddressingCode addressingCode = (AddressingCode) typeof(Translator).InvokeMember(instraction.AddressingMode + "Addressing", System.Reflection.BindingFlags.InvokeMethod, null, this, new object[] { binaries, index });
+			AddressingCode addressingCode = (AddressingCode) typeof(Translator).InvokeMember(instruction.AddressingMode + "Addressing", System.Reflection.BindingFlags.InvokeMethod, null, this, new object[] { binaries, index });
 
-			if (index + instraction.Length >= binaries.Length)
+			if (index + instruction.Length >= binaries.Length)
 			{
 				sb.Append("continue;");
 				return sb.ToString();
 			}
 
-			this.clkSum += instraction.Clock;
-			if (gotoIndexes[index] != -1 || instraction.IsJump || instraction.IsBranch)
+			this.clkSum += instruction.Clock;
+			if (gotoIndexes[index] != -1 || instruction.IsJump || instruction.IsBranch)
 			{
 				if (this.clkSum > 0)
 				{
@@ -1127,34 +1127,34 @@ namespace TRS
 				}
 				this.clkSum = 0;
 			}
-			var instractionSyntax = (string) typeof(Translator).InvokeMember(instraction.Syntax, System.Reflection.BindingFlags.InvokeMethod, null, this, null);
-			if (this.IsGelerateWriteLogCode)
+			var instructionSyntax = (string) typeof(Translator).InvokeMember(instruction.Syntax, System.Reflection.BindingFlags.InvokeMethod, null, this, null);
+			if (this.IsGenerateWriteLogCode)
 			{
-				instractionSyntax = ReplaceFlagTagDebug(instractionSyntax, createFlags[index], index + this.orgAddress);
+				instructionSyntax = ReplaceFlagTagDebug(instructionSyntax, createFlags[index], index + this.orgAddress);
 			}
 			else
 			{
-				instractionSyntax = ReplaceFlagTag(instractionSyntax, createFlags[index]);
+				instructionSyntax = ReplaceFlagTag(instructionSyntax, createFlags[index]);
 			}
-			instractionSyntax = ReplaceTags(instractionSyntax, addressingCode, index + this.orgAddress);
-			instractionSyntax = ReplaceSpace(instractionSyntax);
+			instructionSyntax = ReplaceTags(instructionSyntax, addressingCode, index + this.orgAddress);
+			instructionSyntax = ReplaceSpace(instructionSyntax);
 
-			if (this.IsGelerateWriteLogCode)
+			if (this.IsGenerateWriteLogCode)
 			{
 				sb.Append("InvokeTest(a,x,y,c,t,pc);");
 			}
-			sb.Append(instractionSyntax);
+			sb.Append(instructionSyntax);
 			if (gotoIndexes[index] == -2)
 			{
-				if (!instraction.IsJump)
+				if (!instruction.IsJump)
 				{
-					this.caseParams.Add(new CaseParam(index + this.orgAddress, index + this.orgAddress + instraction.Length));
-					sb.AppendFormat("pc = 0x{0:X4}; continue;", index + this.orgAddress + instraction.Length);
+					this.caseParams.Add(new CaseParam(index + this.orgAddress, index + this.orgAddress + instruction.Length));
+					sb.AppendFormat("pc = 0x{0:X4}; continue;", index + this.orgAddress + instruction.Length);
 				}
 			}
 			else if (gotoIndexes[index] != -1)
 			{
-				if (!instraction.IsJump)
+				if (!instruction.IsJump)
 				{
 					this.caseParams.Add(new CaseParam(index + this.orgAddress, -1));
 				}
@@ -1264,7 +1264,7 @@ namespace TRS
 			str = Regex.Replace(str, regExpString, "");
 			return str;
 		}
-		public string ReplaceFlagTagDebug(string str, int flags, int opcodeAdress)
+		public string ReplaceFlagTagDebug(string str, int flags, int opcodeAddress)
 		{
 			if ((flags & Flag.N) != 0)
 			{
@@ -1272,7 +1272,7 @@ namespace TRS
 			}
 			else
 			{
-				str = Regex.Replace(str, @"(\<N\>.*?\<\/N\>)", "invalidFlgN = true;invalidFlgNAdr=0x" + opcodeAdress.ToString("X4") + ";");
+				str = Regex.Replace(str, @"(\<N\>.*?\<\/N\>)", "invalidFlgN = true;invalidFlgNAdr=0x" + opcodeAddress.ToString("X4") + ";");
 			}
 			if ((flags & Flag.V) != 0)
 			{
@@ -1280,7 +1280,7 @@ namespace TRS
 			}
 			else
 			{
-				str = Regex.Replace(str, @"(\<V\>.*?\<\/V\>)", "invalidFlgV = true;invalidFlgVAdr=0x" + opcodeAdress.ToString("X4") + ";");
+				str = Regex.Replace(str, @"(\<V\>.*?\<\/V\>)", "invalidFlgV = true;invalidFlgVAdr=0x" + opcodeAddress.ToString("X4") + ";");
 			}
 			if ((flags & Flag.Z) != 0)
 			{
@@ -1288,7 +1288,7 @@ namespace TRS
 			}
 			else
 			{
-				str = Regex.Replace(str, @"(\<Z\>.*?\<\/Z\>)", "invalidFlgZ = true;invalidFlgZAdr=0x" + opcodeAdress.ToString("X4") + ";");
+				str = Regex.Replace(str, @"(\<Z\>.*?\<\/Z\>)", "invalidFlgZ = true;invalidFlgZAdr=0x" + opcodeAddress.ToString("X4") + ";");
 			}
 			if ((flags & Flag.C) != 0)
 			{
@@ -1296,7 +1296,7 @@ namespace TRS
 			}
 			else
 			{
-				str = Regex.Replace(str, @"(\<C\>.*?\<\/C\>)", "invalidFlgC = true;invalidFlgCAdr=0x" + opcodeAdress.ToString("X4") + ";");
+				str = Regex.Replace(str, @"(\<C\>.*?\<\/C\>)", "invalidFlgC = true;invalidFlgCAdr=0x" + opcodeAddress.ToString("X4") + ";");
 			}
 			if ((flags & Flag.NZ) != 0)
 			{
@@ -1304,7 +1304,7 @@ namespace TRS
 			}
 			else
 			{
-				str = Regex.Replace(str, @"(\<NZ\>.*?\<\/NZ\>)", "invalidFlgT = true;invalidFlgTAdr=0x" + opcodeAdress.ToString("X4") + ";");
+				str = Regex.Replace(str, @"(\<NZ\>.*?\<\/NZ\>)", "invalidFlgT = true;invalidFlgTAdr=0x" + opcodeAddress.ToString("X4") + ";");
 			}
 			return str;
 		}
