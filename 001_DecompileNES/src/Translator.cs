@@ -941,7 +941,7 @@ namespace TRS
 					bool isJumpIn = this.jumpInCount == null || this.jumpInCount[index + this.orgAddress] > 0;
 					bool isOptimize = this.executeCount == null || this.executeCount[index + this.orgAddress] > this.executeCountThreshold;
 				
-					if (isJumpIn && isOptimize == true)
+					if (isJumpIn && isOptimize)
 					{
 						if (jumpInIndex != -1)
 						{
@@ -1010,7 +1010,7 @@ namespace TRS
 
 				sw.WriteLine("\tpublic static void LoadRom(NESFile nesFile)");
 				sw.WriteLine("\t{");
-				sw.WriteLine("\t\tnesFile.loadRom(\"" + System.IO.Path.GetFileName(nesFile.FileName) +  "\");");
+				sw.WriteLine("\t\tnesFile.loadRom(\"" + Path.GetFileName(nesFile.FileName) +  "\");");
 				sw.WriteLine("\t}"); 
 				sw.WriteLine();
 				sw.WriteLine("\tprotected final String getUSER_ID() {");
@@ -1071,8 +1071,7 @@ namespace TRS
 
 						if (this.executeCount == null || this.executeCount[index + this.orgAddress] > this.executeCountThreshold)
 						{
-							string x = this.GetSourceString(instruction, binaries, index, endIndex);
-							sw.WriteLine(x);
+							sw.WriteLine(this.GetSourceString(instruction, binaries, index, endIndex));
 						}
 
 						index += instruction.Length;
@@ -1199,8 +1198,8 @@ namespace TRS
 				return;
 			}
 
-			double percent = (double)Config.Instance.CodeGenPercent / 100.0;
-			this.executeCountThreshold = vList[(int)((double)vList.Count * percent)];
+			double percent = Config.Instance.CodeGenPercent / 100.0;
+			this.executeCountThreshold = vList[(int)(vList.Count * percent)];
 
 		}
 
