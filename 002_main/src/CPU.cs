@@ -630,11 +630,11 @@ namespace FCC {
 		}
 		// デバッグ用
 		public void ExecuteFast_() {
-			int ____start = CLK;
+			int start = CLK;
 			ExecuteEmulation();
 			// エミュレーション(非ベース)で実行された分の
 			// クロック数を記録
-			Summry.EmulationExecuteClock += ____start - CLK;
+			Summry.EmulationExecuteClock += start - CLK;
 		}
 		public CPU ReferenceCPU {
 			get {
@@ -683,7 +683,7 @@ namespace FCC {
             while(CLK > 0) {
 				if(CLK == clkHighWatermark) {
 					while(true) {
-					opcode = opcode = LdMemB_PRG(firstPc = pc++);
+					opcode = LdMemB_PRG(firstPc = pc++);
 					switch(opcode) {
 						case 0x69:
 							int val;

@@ -123,7 +123,6 @@ namespace FCC
             {
                 return;
             }
-            CPU cpu = this.cpu;
             using(FileStream fs = new FileStream(nesFile.FileName + "jumpIn.txt", FileMode.Create, FileAccess.Write))
             using (StreamWriter sw = new StreamWriter(fs))
             {

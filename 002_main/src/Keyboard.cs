@@ -18,7 +18,7 @@ namespace FCC
         {
             this.device = new Device(SystemGuid.Keyboard);
             this.device.SetDataFormat(DeviceDataFormat.Keyboard);
-            // 4. 協調動作モードの指定
+            // 協調動作モードの指定
             this.device.SetCooperativeLevel(owner, CooperativeLevelFlags.Foreground | CooperativeLevelFlags.NonExclusive);
         }
 
@@ -39,7 +39,7 @@ namespace FCC
 
         public Key[] GetPushedKeys()
         {
-            // 5. キーボードからデータを取り出す
+            // キーボードからデータを取り出す
             Key[] pushedKeys = null;
             try
             {
