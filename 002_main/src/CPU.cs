@@ -168,7 +168,7 @@ namespace FCC {
 
             this.pad = pad;
 
-            R = 0x20;
+            R = SFLG.R;
 
             // リセットベクタ
             _pc = LdMemB(0xFFFD) << 8 | LdMemB(0xFFFC);
@@ -404,12 +404,12 @@ namespace FCC {
         }
 
         void BRK() {
-            if((I & 4) != 0)
+            if((I & SFLG.I) != 0)
                 return;
-            B = 16;
+            B = SFLG.B;
             PushStackW(_pc + 1);
             PushStackB(BindFlags());
-            I = 4;
+            I = SFLG.I;
             _pc = LdMemB(0xFFFE) | LdMemB(0xFFFF) << 8;
         }
 
@@ -476,7 +476,7 @@ namespace FCC {
         }
 
         void SEI() {
-            I = 4;
+            I = SFLG.I;
         }
 
         void CLD() {
@@ -484,7 +484,7 @@ namespace FCC {
         }
 
         void SED() {
-            D = 8;
+            D = SFLG.D;
         }
 
         void CLV() {
@@ -564,44 +564,44 @@ namespace FCC {
             B = 0;
             PushStackW(_pc);
             PushStackB(BindFlagsNonExection());
-            I = 4;
+            I = SFLG.I;
             _pc = LdMemB(0xFFFB) << 8 | LdMemB(0xFFFA);
         }
 
         public void IRQ() {
-            if((I & 4) != 0)
+            if((I & SFLG.I) != 0)
                 return;
             B = 0;
             PushStackW(_pc);
             PushStackB(BindFlags());
-            I = 4;
+            I = SFLG.I;
             _pc = (LdMemB(0xFFFF) << 8) | LdMemB(0xFFFE);
         }
 
         // flagをレジスタに押し込む
         int BindFlags() {
-            return C | (T <= 0 ? 0x02 : 0) |
+            return C | (T <= 0 ? SFLG.Z : 0) |
                     I | D | B | R |
-                    ((V & 0x80) != 0 ? 0x40 : 0) |
-                    ((T & 0x80) != 0 ? 0x80 : 0);
+                    ((V & 0x80) != 0 ? SFLG.V : 0) |
+                    ((T & 0x80) != 0 ? SFLG.N : 0);
         }
 
         // レジスタをflagにすりこむ
         void UnbindFlags(int p) {
-            C = (p & 1);
-            I = (p & 4);
-            D = (p & 8);
-            B = (p & 0x10);
-            R = (p & 0x20);
+            C = (p & SFLG.C);
+            I = (p & SFLG.I);
+            D = (p & SFLG.D);
+            B = (p & SFLG.B);
+            R = (p & SFLG.R);
             V = (p << 1);
             T = ((p & 0x82) ^ 0x02) | ((p & 0x02) << 30);
         }
 
         int BindFlagsNonExection() {
-            return _C | (_T <= 0 ? 0x02 : 0) |
+            return _C | (_T <= 0 ? SFLG.Z : 0) |
                     I | D | B | R |
-                    ((_V & 0x80) != 0 ? 0x40 : 0) |
-                    ((_T & 0x80) != 0 ? 0x80 : 0);
+                    ((_V & 0x80) != 0 ? SFLG.V : 0) |
+                    ((_T & 0x80) != 0 ? SFLG.N : 0);
         }
 
         /////////////////////////////////////////////////
@@ -1247,21 +1247,21 @@ namespace FCC {
 							break;
 						case 0x00:
 							CLK -= 7;
-							if((I & 4) != 0)
+							if((I & SFLG.I) != 0)
 								continue;
-							B = 16;
+							B = SFLG.B;
 							PushStackW(pc+1);
-							PushStackB(C | ((T <= 0) ? 0x02 : 0) | I | D | B | R | (((V & 0x80) != 0) ? 0x40 : 0) | (((T & 0x80) != 0) ? 0x80 : 0));
-							I = 4;
+							PushStackB(C | ((T <= 0) ? SFLG.Z : 0) | I | D | B | R | (((V & 0x80) != 0) ? SFLG.V : 0) | (((T & 0x80) != 0) ? SFLG.N : 0));
+							I = SFLG.I;
 							pc = LdMemW(0xFFFE);
 							break;
 						case 0x40:
 							val = PullStackB();
-							C = (val & 1);
-							I = (val & 4);
-							D = (val & 8);
-							B = (val & 0x10);
-							R = (val & 0x20);
+							C = (val & SFLG.C);
+							I = (val & SFLG.I);
+							D = (val & SFLG.D);
+							B = (val & SFLG.B);
+							R = (val & SFLG.R);
 							V = (val << 1);
 							T = ((val & 0x82) ^ 0x02) | ((val & 0x02) << 30);
 							pc = PullStackW();
@@ -1461,7 +1461,7 @@ namespace FCC {
 							CLK -= 2;
 							continue;
 						case 0x78:
-							I = 4;
+							I = SFLG.I;
 							CLK -= 2;
 							continue;
 						case 0xD8:
@@ -1469,7 +1469,7 @@ namespace FCC {
 							CLK -= 2;
 							continue;
 						case 0xF8:
-							D = 8;
+							D = SFLG.D;
 							CLK -= 2;
 							continue;
 						case 0xB8:
@@ -1659,16 +1659,16 @@ namespace FCC {
 							CLK -= 4;
 							continue;
 						case 0x08:
-							PushStackB(C | ((T <= 0) ? 0x02 : 0) | I | D | B | R | (((V & 0x80) != 0) ? 0x40 : 0) | (((T & 0x80) != 0) ? 0x80 : 0));
+							PushStackB(C | ((T <= 0) ? SFLG.Z : 0) | I | D | B | R | (((V & 0x80) != 0) ? SFLG.V : 0) | (((T & 0x80) != 0) ? SFLG.N : 0));
 							CLK -= 3;
 							continue;
 						case 0x28:
 							val = PullStackB();
-							C = (val & 1);
-							I = (val & 4);
-							D = (val & 8);
-							B = (val & 0x10);
-							R = (val & 0x20);
+							C = (val & SFLG.C);
+							I = (val & SFLG.I);
+							D = (val & SFLG.D);
+							B = (val & SFLG.B);
+							R = (val & SFLG.R);
 							V = (val << 1);
 							T = ((val & 0x82) ^ 0x02) | ((val & 0x02) << 30);
 							CLK -= 4;
@@ -3035,12 +3035,12 @@ namespace FCC {
                         break;
                     case 0x00:
                         CLK -= 7;
-                        if((I & 4) == 0) {
-                            B = 16;
+                        if((I & SFLG.I) == 0) {
+                            B = SFLG.B;
                             _pc += 1;
                             PushStackW(_pc);
                             PushStackB(BindFlags());
-                            I = 4;
+                            I = SFLG.I;
                             _pc = LdMemB(0xFFFF) << 8 | LdMemB(0xFFFE);
                         }
                         break;
@@ -3215,7 +3215,7 @@ namespace FCC {
                         CLK -= 2;
                         break;
                     case 0x78:
-                        I = 4;
+                        I = SFLG.I;
                         CLK -= 2;
                         break;
                     case 0xD8:
@@ -3223,7 +3223,7 @@ namespace FCC {
                         CLK -= 2;
                         break;
                     case 0xF8:
-                        D = 8;
+                        D = SFLG.D;
                         CLK -= 2;
                         break;
                     case 0xB8:
