@@ -56,7 +56,7 @@ public class NES
 		pad = new pad();
 		nesApu = new nesApu();
 
-		R = 0x20;
+		R = SFLG.R;
 
 		// reset vector
 		PC = LdMemB(0xFFFD) << 8 | LdMemB(0xFFFC);
@@ -75,20 +75,20 @@ public class NES
 	// flags into the status byte
 	final int BindFlags()
 	{
-		return C | (T <= 0 ? 0x02 : 0) |
+		return C | (T <= 0 ? SFLG.Z : 0) |
 				I | D | B | R |
-				((V & 0x80) != 0 ? 0x40 : 0) |
-				((T & 0x80) != 0 ? 0x80 : 0);
+				((V & 0x80) != 0 ? SFLG.V : 0) |
+				((T & 0x80) != 0 ? SFLG.N : 0);
 	}
 
 	// status byte into the flags
 	final void UnbindFlags(int p)
 	{
-		C = (p & 1);
-		I = (p & 4);
-		D = (p & 8);
-		B = (p & 0x10);
-		R = (p & 0x20);
+		C = (p & SFLG.C);
+		I = (p & SFLG.I);
+		D = (p & SFLG.D);
+		B = (p & SFLG.B);
+		R = (p & SFLG.R);
 		V = (p << 1);
 		T = ((p & 0x82) ^ 0x02) | ((p & 0x02) << 30);
 	}
@@ -788,21 +788,21 @@ public class NES
 					break;
 				case 0x00:
 					CLK -= 7;
-					if ((I & 4) != 0)
+					if ((I & SFLG.I) != 0)
 						continue;
-					B = 16;
+					B = SFLG.B;
 					PushStackW(pc+1);
-					PushStackB(C | ((T <= 0) ? 0x02 : 0) | I | D | B | R | (((V & 0x80) != 0) ? 0x40 : 0) | (((T & 0x80) != 0) ? 0x80 : 0));
-					I = 4;
+					PushStackB(C | ((T <= 0) ? SFLG.Z : 0) | I | D | B | R | (((V & 0x80) != 0) ? SFLG.V : 0) | (((T & 0x80) != 0) ? SFLG.N : 0));
+					I = SFLG.I;
 					pc = LdMemW(0xFFFE);
 					break;
 				case 0x40:
 					val = PullStackB();
-					C = (val & 1);
-					I = (val & 4);
-					D = (val & 8);
-					B = (val & 0x10);
-					R = (val & 0x20);
+					C = (val & SFLG.C);
+					I = (val & SFLG.I);
+					D = (val & SFLG.D);
+					B = (val & SFLG.B);
+					R = (val & SFLG.R);
 					V = (val << 1);
 					T = ((val & 0x82) ^ 0x02) | ((val & 0x02) << 30);
 					pc = PullStackW();
@@ -1002,7 +1002,7 @@ public class NES
 					CLK -= 2;
 					continue;
 				case 0x78:
-					I = 4;
+					I = SFLG.I;
 					CLK -= 2;
 					continue;
 				case 0xD8:
@@ -1010,7 +1010,7 @@ public class NES
 					CLK -= 2;
 					continue;
 				case 0xF8:
-					D = 8;
+					D = SFLG.D;
 					CLK -= 2;
 					continue;
 				case 0xB8:
@@ -1200,16 +1200,16 @@ public class NES
 					CLK -= 4;
 					continue;
 				case 0x08:
-					PushStackB(C | ((T <= 0) ? 0x02 : 0) | I | D | B | R | (((V & 0x80) != 0) ? 0x40 : 0) | (((T & 0x80) != 0) ? 0x80 : 0));
+					PushStackB(C | ((T <= 0) ? SFLG.Z : 0) | I | D | B | R | (((V & 0x80) != 0) ? SFLG.V : 0) | (((T & 0x80) != 0) ? SFLG.N : 0));
 					CLK -= 3;
 					continue;
 				case 0x28:
 					val = PullStackB();
-					C = (val & 1);
-					I = (val & 4);
-					D = (val & 8);
-					B = (val & 0x10);
-					R = (val & 0x20);
+					C = (val & SFLG.C);
+					I = (val & SFLG.I);
+					D = (val & SFLG.D);
+					B = (val & SFLG.B);
+					R = (val & SFLG.R);
 					V = (val << 1);
 					T = ((val & 0x82) ^ 0x02) | ((val & 0x02) << 30);
 					CLK -= 4;
