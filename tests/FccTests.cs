@@ -117,7 +117,7 @@ namespace Tests
         public void ScreenshotGifsAreWrittenAtFrame360()
         {
             FormMain form = LoadForm(NesRom.Write(folder, "shot.nes"));
-            Summry.FlameCount = 359;
+            Summary.FrameCount = 359;
             form.Render();
             Assert.False(File.Exists("shot1.gif"));
             form.Render();

@@ -563,7 +563,7 @@ namespace FCC {
         public void NMI() {
             B = 0;
             PushStackW(_pc);
-            PushStackB(BindFlagsNonExection());
+            PushStackB(BindFlagsNonException());
             I = SFLG.I;
             _pc = LdMemB(0xFFFB) << 8 | LdMemB(0xFFFA);
         }
@@ -597,7 +597,7 @@ namespace FCC {
             T = ((p & 0x82) ^ 0x02) | ((p & 0x02) << 30);
         }
 
-        int BindFlagsNonExection() {
+        int BindFlagsNonException() {
             return _C | (_T <= 0 ? SFLG.Z : 0) |
                     I | D | B | R |
                     ((_V & 0x80) != 0 ? SFLG.V : 0) |
@@ -634,7 +634,7 @@ namespace FCC {
 			ExecuteEmulation();
 			// エミュレーション(非ベース)で実行された分の
 			// クロック数を記録
-			Summry.EmulationExecuteClock += start - CLK;
+			Summary.EmulationExecuteClock += start - CLK;
 		}
 		public CPU ReferenceCPU {
 			get {
@@ -1681,7 +1681,7 @@ namespace FCC {
 					}
 					break;
 					}
-					Summry.EmulationExecuteClock += clkHighWatermark - CLK;
+					Summary.EmulationExecuteClock += clkHighWatermark - CLK;
 					CLK -= DMAClk;
 					DMAClk = 0;
 
@@ -1696,7 +1696,7 @@ namespace FCC {
 						return;
 					}
 				} else {
-					Summry.TranslationExecuteClock += clkHighWatermark - CLK;
+					Summary.TranslationExecuteClock += clkHighWatermark - CLK;
 				}
                 clkHighWatermark = CLK;
             }

@@ -8,11 +8,11 @@ using Microsoft.DirectX.DirectInput;
 
 namespace FCC
 {
-    internal static class Summry
+    internal static class Summary
     {
         public static long EmulationExecuteClock = 0;
         public static long TranslationExecuteClock = 0;
-        public static int FlameCount = 0;
+        public static int FrameCount = 0;
         public static Stopwatch stopwatchCPU = new Stopwatch();
         public static Stopwatch stopwatchPPU = new Stopwatch();
     }
@@ -57,7 +57,7 @@ namespace FCC
             pad1.SetKeyState(pushedKeys);
             pad2.SetKeyState(pushedKeys);
             // CPUの実行
-            Summry.stopwatchCPU.Start();
+            Summary.stopwatchCPU.Start();
             const int CYCLES_PER_LINE = 113;
             int line = 0;
             for (; line < 8; line++)
@@ -86,14 +86,14 @@ namespace FCC
                 this.cpu.Clk += CYCLES_PER_LINE;
                 this.cpu.ExecuteFast();
             }
-            Summry.stopwatchCPU.Stop();
+            Summary.stopwatchCPU.Stop();
             // 画像生成
-            Summry.stopwatchPPU.Start();
+            Summary.stopwatchPPU.Start();
             this.cpu.Render();
             this.cpu.ReferenceCPU.Render();
 
             // for the dancing wave cpu
-            if(Summry.FlameCount == 360)
+            if(Summary.FrameCount == 360)
             {
                 Bitmap src = this.cpu.Bitmap;
                 for(int i = 1; i <= 2; ++i)
@@ -108,8 +108,8 @@ namespace FCC
             }
             
             Invalidate();
-            Summry.stopwatchPPU.Stop();
-            Summry.FlameCount += 1;
+            Summary.stopwatchPPU.Stop();
+            Summary.FrameCount += 1;
         }
 
         private void FormMain_Paint(object sender, PaintEventArgs e)
@@ -158,18 +158,18 @@ namespace FCC
             using (FileStream fs = new FileStream(nesFile.FileName + "Summry.txt", FileMode.Create, FileAccess.Write))
             using (StreamWriter sw = new StreamWriter(fs))
             {
-                long totalClock = Summry.EmulationExecuteClock + Summry.TranslationExecuteClock;
+                long totalClock = Summary.EmulationExecuteClock + Summary.TranslationExecuteClock;
                 if(totalClock != 0)
                 {
                     sw.WriteLine("total clock=" + totalClock);
-                    sw.WriteLine("emulation execute clock=" + Summry.EmulationExecuteClock);
-                    sw.WriteLine("translation execute clock=" + Summry.TranslationExecuteClock);
-                    sw.WriteLine("emulation execute clock%=" + (Summry.EmulationExecuteClock) / (double)totalClock * 100);
-                    sw.WriteLine("translation execute clock%=" + (Summry.TranslationExecuteClock) / (double)totalClock * 100);
+                    sw.WriteLine("emulation execute clock=" + Summary.EmulationExecuteClock);
+                    sw.WriteLine("translation execute clock=" + Summary.TranslationExecuteClock);
+                    sw.WriteLine("emulation execute clock%=" + (Summary.EmulationExecuteClock) / (double)totalClock * 100);
+                    sw.WriteLine("translation execute clock%=" + (Summary.TranslationExecuteClock) / (double)totalClock * 100);
                 }
-                sw.WriteLine("total flame count=" + Summry.FlameCount);
-                sw.WriteLine("1flame avg CPU time[ms]=" + ((Summry.stopwatchCPU.ElapsedTicks / ((double)Stopwatch.Frequency)) * 1000 / Summry.FlameCount).ToString("F6"));
-                sw.WriteLine("1flame avg PPU time[ms]=" + ((Summry.stopwatchPPU.ElapsedTicks / ((double)Stopwatch.Frequency)) * 1000 / Summry.FlameCount).ToString("F6"));
+                sw.WriteLine("total flame count=" + Summary.FrameCount);
+                sw.WriteLine("1flame avg CPU time[ms]=" + ((Summary.stopwatchCPU.ElapsedTicks / ((double)Stopwatch.Frequency)) * 1000 / Summary.FrameCount).ToString("F6"));
+                sw.WriteLine("1flame avg PPU time[ms]=" + ((Summary.stopwatchPPU.ElapsedTicks / ((double)Stopwatch.Frequency)) * 1000 / Summary.FrameCount).ToString("F6"));
             }
         }
     }
