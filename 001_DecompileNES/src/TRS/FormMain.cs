@@ -1037,7 +1037,7 @@ namespace TRS {
 		/// フォーム上の設定に不備がないかチェックします。
 		/// </summary>
 		/// <returns>不備がなければtrue、あればfalse。</returns>
-		private bool IsFormDataError() {
+		private bool IsFormDataValid() {
 			if(txtDoJaFolder.Text == "") {
 				Util.ShowErrorMessage(this.Text, "iαppli Development Kitのフォルダを指定してください。");
 				return false;
@@ -1101,7 +1101,7 @@ namespace TRS {
 		}
 
 		private void btnExecute_Click(object sender, EventArgs e) {
-			if(!IsFormDataError()) {
+			if(!IsFormDataValid()) {
 				return;
 			}
 			if(Util.ShowQuestionMessage(this.Text, "実行してよろしいですか？") != DialogResult.OK) {
