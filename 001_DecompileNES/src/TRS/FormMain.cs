@@ -1173,8 +1173,8 @@ namespace TRS {
 				Directory.CreateDirectory(@"./tmp");
 				File.Copy(txtNesFile.Text, Path.Combine(@"./tmp", Path.GetFileName(txtNesFile.Text)), true);
 				// アイコンをコピーする
-				string iconBigFileName   = "icon1.gif";	// jal.propertiesに指定したファイル名
-				string iconSmallFileName = "icon2.gif";	// jal.propertiesに指定したファイル名
+				string iconBigFileName   = "icon1.gif";	// jamファイルに指定したファイル名
+				string iconSmallFileName = "icon2.gif";	// jamファイルに指定したファイル名
 				{
 					if(rbIconManual.Checked) {
 						Image pictBig		= Image.FromFile(txtIconBigFileName.Text);
@@ -1258,7 +1258,7 @@ namespace TRS {
 					return;
 				}
 				Directory.SetCurrentDirectory(Application.StartupPath);
-				// 素材ファイル（jal.properties）を作成する
+				// 素材ファイル（jamファイル）を作成する
 				FileInfo jarFileInfo	= new FileInfo(@"./bin/" + jarFile);
 				string jamFile			= Path.GetFileNameWithoutExtension(jarFile) + ".jam";
 				string drawArea			= "";
