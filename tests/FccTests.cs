@@ -74,6 +74,14 @@ namespace Tests
             Assert.Equal(NesRom.BgColor, Rgb(bitmap, 5, 3));
             Assert.Equal(NesRom.SpriteColor, Rgb(bitmap, NesRom.SpriteX + 1, NesRom.SpriteY + 1));
             Assert.Equal(0, Rgb(bitmap, 100, 100));
+
+            // トレーナーを飛ばし、$2002 の読み出しで $2006 の順を戻し、PRG ROM のページから DMA する
+            form = LoadForm(NesRom.WriteTrainerRom(folder, "trainer.nes"));
+            for (int i = 0; i < 3; i++) form.Render();
+            bitmap = Cpu(form).Bitmap;
+            Assert.Equal(NesRom.BgColor, Rgb(bitmap, 5, 3));
+            Assert.Equal(NesRom.SpriteColor, Rgb(bitmap, 0x80 + 1, NesRom.SpriteY + 1));
+            Assert.Equal(0, Rgb(bitmap, NesRom.SpriteX + 1, NesRom.SpriteY + 1));
         }
 
         [Fact]

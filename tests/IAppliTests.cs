@@ -106,6 +106,10 @@ namespace Tests
             string brkRom = Path.Combine(folder, "brk.nes");
             File.WriteAllBytes(brkRom, brk);
             AssertSamePicture(RunFcc(brkRom, 20, true), RunIAppli(brkRom, 20, "RIGHT", null));
+
+            // トレーナーを飛ばし、$2002 の読み出しで $2006 の順を戻し、PRG ROM のページから DMA する
+            string trainerRom = NesRom.WriteTrainerRom(folder, "trainer.nes");
+            AssertSamePicture(RunFcc(trainerRom, 20, true), RunIAppli(trainerRom, 20, "RIGHT", null));
         }
 
         [Fact]

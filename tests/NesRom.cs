@@ -113,6 +113,30 @@ namespace Tests
         }
 
         /// <summary>
+        /// 512バイトのトレーナー付きのROM。$2006 に1バイトだけ書いてから $2002 を読んでパレットを書き、
+        /// スプライトは PRG ROM の $C200 ページから DMA する（X = $80 に止まる）。
+        /// </summary>
+        public static string WriteTrainerRom(string folder, string name)
+        {
+            byte[] rom = Build();
+            new byte[] { 0x8D, 0x06, 0x20 }.CopyTo(rom, 16 + 0x01); // C001 STA $2006（LDX #$FF / TXS の代わり）
+            rom[16 + 0x90] = 0xC2;                                  // C08F LDA #$C2
+            Array.Clear(rom, 16 + 0x200, 0x100);
+            new byte[] { SpriteY, 0x01, 0x00, 0x80 }.CopyTo(rom, 16 + 0x200);
+            rom[6] |= 0x04;
+            byte[] trainer = new byte[512];
+            for (int i = 0; i < trainer.Length; i++) trainer[i] = 0xEA;
+            string path = Path.Combine(folder, name);
+            using (FileStream fs = File.Create(path))
+            {
+                fs.Write(rom, 0, 16);
+                fs.Write(trainer, 0, trainer.Length);
+                fs.Write(rom, 16, rom.Length - 16);
+            }
+            return path;
+        }
+
+        /// <summary>
         /// テストごとの一時フォルダ（テストの終わりに消す）。
         /// </summary>
         public static string NewFolder()

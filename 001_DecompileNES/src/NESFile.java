@@ -1,7 +1,7 @@
 // NESFile: the ROM of the iappli runtime, read from the jar as FCC's
 // NESFile.cs (002_main/src/NESFile.cs) reads a .nes file: the iNES header,
-// then PRG-ROM (16KB pages) and CHR-ROM (8KB pages). Bytes are kept as
-// ints 0..255.
+// the 512-byte trainer when the header has one (skipped), then PRG-ROM
+// (16KB pages) and CHR-ROM (8KB pages). Bytes are kept as ints 0..255.
 import java.io.DataInputStream;
 import java.io.IOException;
 import java.io.InputStream;
@@ -44,7 +44,11 @@ public class NESFile
 				}
 				prgPageSize = dis.readUnsignedByte();
 				chrPageSize = dis.readUnsignedByte();
-				read(dis, 10);
+				int flags = dis.readUnsignedByte();
+				read(dis, 9);
+				if ((flags & 0x04) != 0) {
+					read(dis, 512);
+				}
 				prgRom = read(dis, getPrgSize());
 				chrRom = read(dis, chrPageSize * 0x2000);
 			} finally {

@@ -108,6 +108,7 @@ public class ppu
 	public int GetStatusRegister()
 	{
 		isBGScrollOffsetH = true;
+		ppuMemoryAddressShift = 0;
 		int res = statusRegister;
 		statusRegister &= 0x3F;
 		return res;
@@ -176,12 +177,12 @@ public class ppu
 	// ExecuteEmulation.
 	public void DMA(NES nes, int address)
 	{
-		if (address <= 0x1FFF) {
+		if (address <= 0x1F) {
 			address = (address << 8) & 0x7FF;
 			for (int i = 0; i < 0x100; i++) {
 				spriteRam[i] = nes.wram[address + i];
 			}
-		} else if (address >= 0x8000) {
+		} else if (address >= 0x80) {
 			address = (address << 8) & nes.prgMask;
 			for (int i = 0; i < 0x100; i++) {
 				spriteRam[i] = nes.prgRom[address + i];

@@ -3502,6 +3502,7 @@ namespace FCC {
         // 0x2002
         int GetStatusRegister() {
             isBGScrollOffsetH = true;
+            ppuMemoryAddressShift = 0;
             int res = statusRegister;
             statusRegister &= 0x3F;
             return res;
@@ -3563,7 +3564,7 @@ namespace FCC {
 
         // 0x4014
         void DMA(int address) {
-            if(address <= 0x1FFF) {
+            if(address <= 0x1F) {
                 address = (address << 8) & 0x7FF;
                 for(int i = 0x000; i < 0x100; i++) {
                     spriteRam[i] = wram[address + i];
@@ -3574,7 +3575,7 @@ namespace FCC {
                     i++;
                     spriteRam[i] = wram[address + i];
                 }
-            } else if(address >= 0x8000) {
+            } else if(address >= 0x80) {
                 address = (address << 8) & prgMask;
                 for(int i = 0x000; i < 0x100; i++) {
                     spriteRam[i] = prgRom[address + i];

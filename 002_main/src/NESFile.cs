@@ -112,6 +112,10 @@ namespace FCC
                     chrPageSize = br.ReadByte();
                     settings = br.ReadBytes(2);
                     br.ReadBytes(8);
+                    if (IsTrainer)
+                    {
+                        br.ReadBytes(512);
+                    }
                     prgRom = br.ReadBytes(PrgSize);
                     chrRom = br.ReadBytes(ChrSize);
                 }
