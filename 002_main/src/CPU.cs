@@ -2537,7 +2537,7 @@ namespace FCC {
                         break;
                     case 0x61:
                         adr = LdMemB(_pc++) + X & 0xFF;
-                        adr = LdMemB(adr) | LdMemB(adr + 1) << 8;
+                        adr = LdMemB(adr) | LdMemB((adr + 1) & 0xFF) << 8;
                         val = LdMemB(adr);
                         T = A + val + C;
                         C = T >> 8;
@@ -2608,7 +2608,7 @@ namespace FCC {
                         break;
                     case 0xE1:
                         adr = LdMemB(_pc++) + X & 0xFF;
-                        adr = LdMemB(adr) | LdMemB(adr + 1) << 8;
+                        adr = LdMemB(adr) | LdMemB((adr + 1) & 0xFF) << 8;
                         val = LdMemB(adr);
                         T = A - val - (C ^ 1);
                         C = (~T) >> 8 & 1;
@@ -2661,7 +2661,7 @@ namespace FCC {
                         break;
                     case 0x21:
                         adr = LdMemB(_pc++) + X & 0xFF;
-                        adr = LdMemB(adr) | LdMemB(adr + 1) << 8;
+                        adr = LdMemB(adr) | LdMemB((adr + 1) & 0xFF) << 8;
                         val = LdMemB(adr);
                         T = A = A & val;
                         CLK -= 6;
@@ -2708,7 +2708,7 @@ namespace FCC {
                         break;
                     case 0x01:
                         adr = LdMemB(_pc++) + X & 0xFF;
-                        adr = LdMemB(adr) | LdMemB(adr + 1) << 8;
+                        adr = LdMemB(adr) | LdMemB((adr + 1) & 0xFF) << 8;
                         val = LdMemB(adr);
                         T = A = A | val;
                         CLK -= 6;
@@ -2755,7 +2755,7 @@ namespace FCC {
                         break;
                     case 0x41:
                         adr = LdMemB(_pc++) + X & 0xFF;
-                        adr = LdMemB(adr) | LdMemB(adr + 1) << 8;
+                        adr = LdMemB(adr) | LdMemB((adr + 1) & 0xFF) << 8;
                         val = LdMemB(adr);
                         T = A = A ^ val;
                         CLK -= 6;
@@ -3090,7 +3090,7 @@ namespace FCC {
                         break;
                     case 0xC1:
                         adr = LdMemB(_pc++) + X & 0xFF;
-                        adr = LdMemB(adr) | LdMemB(adr + 1) << 8;
+                        adr = LdMemB(adr) | LdMemB((adr + 1) & 0xFF) << 8;
                         T = A - LdMemB(adr);
                         C = (~T >> 8 & 1);
                         T &= 0xFF;
@@ -3259,7 +3259,7 @@ namespace FCC {
                         break;
                     case 0xA1:
                         adr = LdMemB(_pc++) + X & 0xFF;
-                        adr = LdMemB(adr) | LdMemB(adr + 1) << 8;
+                        adr = LdMemB(adr) | LdMemB((adr + 1) & 0xFF) << 8;
                         T = A = LdMemB(adr);
                         CLK -= 6;
                         break;
@@ -3338,7 +3338,7 @@ namespace FCC {
                         break;
                     case 0x81:
                         adr = LdMemB(_pc++) + X & 0xFF;
-                        adr = LdMemB(adr) | LdMemB(adr + 1) << 8;
+                        adr = LdMemB(adr) | LdMemB((adr + 1) & 0xFF) << 8;
                         StMem(adr, A);
                         CLK -= 6;
                         break;
