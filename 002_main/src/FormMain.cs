@@ -104,6 +104,8 @@ namespace FCC
                     g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
                     g.DrawImage(src, 0, 0, size, size);
                     dst.Save(Path.GetFileNameWithoutExtension(nesFile.FileName) + i + ".gif", System.Drawing.Imaging.ImageFormat.Gif);
+                    g.Dispose();
+                    dst.Dispose();
                 }
             }
             

@@ -170,6 +170,7 @@ namespace FCC
                 bmp.UnlockBits(bmpd);
                 bmp.Save(Path.Combine(Path.GetDirectoryName(fileName),"CHRROM" + k + ".gif" ), ImageFormat.Gif);
             }
+            bmp.Dispose();
         }
 
         public void CreateTestCode()
