@@ -22,16 +22,17 @@ namespace Tests
             File.WriteAllText(java, "public class NES {\n\tint kept;\n\t/*REMOVE AND INSERT TRANSLATED CODE*/\n}\n");
             tr.PreProcess(nesFile, true);
             tr.Execute(nesFile, java);
-            return File.ReadAllText(java);
+            return File.ReadAllText(java, System.Text.Encoding.GetEncoding("Shift_JIS"));
         }
 
         [Fact]
         public void InstructionsAreWrittenFromTheirTemplates()
         {
-            string java = Translate(NesRom.Write(folder, "rom.nes"));
+            string java = Translate(NesRom.Write(folder, "ゲーム.nes"));
 
             Assert.StartsWith("public class NES {\n\tint kept;\n\t/*REMOVE AND INSERT TRANSLATED CODE*/\n", java.Replace("\r", ""));
-            Assert.Contains("nesFile.loadRom(\"rom.nes\");", java);
+            // 後ろに足す部分も、前の部分と同じ Shift_JIS
+            Assert.Contains("nesFile.loadRom(\"ゲーム.nes\");", java);
             Assert.Contains("case 0x30: Execute30(); break;", java);
             Assert.Contains("protected final void Execute3F()", java);
             // 読み込み（N は後の BPL が読む）、PPUレジスタへの書き込み、分岐、JMP

@@ -68,7 +68,7 @@ namespace Tests
             string ftpRoot = Path.Combine(folder, "ftp");
             Directory.CreateDirectory(ftpRoot);
             int port = FreePort();
-            Config config = NewConfig(NesRom.Write(folder, "game.nes"));
+            Config config = NewConfig(NesRom.Write(folder, "ゲーム.nes"));
             config.IsFTPUpload = true;
             config.FTPURL = "ftp://127.0.0.1:" + port + "/";
             config.FTPUserId = "trs";
@@ -83,7 +83,7 @@ namespace Tests
                 using (ZipArchive zip = ZipFile.OpenRead(jar))
                 {
                     string[] names = zip.Entries.Select(e => e.FullName).ToArray();
-                    Assert.Subset(names.ToHashSet(), new[] { "Main.class", "NES.class", "ppu.class", "game.nes", "icon1.gif", "icon2.gif" }.ToHashSet());
+                    Assert.Subset(names.ToHashSet(), new[] { "Main.class", "NES.class", "ppu.class", "ゲーム.nes", "icon1.gif", "icon2.gif" }.ToHashSet());
                 }
                 string[] jam = File.ReadAllLines(Path.Combine(folder, "out", "game.jam"), Sjis);
                 Assert.Equal("AppName = ゲーム", jam[0]);

@@ -1004,7 +1004,7 @@ namespace TRS
 			byte[] binaries = nesFile.PrgRom;
 
 			using (FileStream fs = new FileStream(outputFile + "_tmp", FileMode.Append))
-			using (StreamWriter sw = new StreamWriter(fs))
+			using (StreamWriter sw = new StreamWriter(fs, Encoding.GetEncoding("Shift_JIS")))
 			{
 				string userId = Config.Instance.IsDoJaFOMA ? "123456789ABCDEF1231F" : Config.Instance.UserId;
 

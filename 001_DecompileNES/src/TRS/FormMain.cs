@@ -1146,7 +1146,7 @@ namespace TRS {
 				} catch {};
 
 				// javac.exeを起動する
-				string javacArgs = string.Format("-g:none -classpath \"{0}\"{2}\"{1}\" -sourcepath src -d classes/ src/Main.java",
+				string javacArgs = string.Format("-g:none -encoding MS932 -classpath \"{0}\"{2}\"{1}\" -sourcepath src -d classes/ src/Main.java",
 					dojaClassesFolder, dojaClassesZipFile, Path.PathSeparator);
 				Process javaProcess= new Process();
 				javaProcess.StartInfo.UseShellExecute = false;
