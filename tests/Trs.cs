@@ -48,7 +48,7 @@ namespace Tests
             {
                 new XmlSerializer(typeof(Config)).Serialize(fs, config);
             }
-            process = Process.Start(new ProcessStartInfo("mono", "TRS.exe") { WorkingDirectory = Folder, UseShellExecute = false });
+            process = Process.Start(new ProcessStartInfo("mono", "TRS.exe") { WorkingDirectory = Folder, UseShellExecute = false, Environment = { ["TZ"] = "Asia/Tokyo" } });
             window = WaitWindow("^FCC - TRS$").Single();
             string[] geometry = Run("xdotool", "getwindowgeometry --shell " + window).Split('\n');
             scaleX = int.Parse(geometry.First(l => l.StartsWith("WIDTH=")).Substring(6)) / 729.0;

@@ -92,7 +92,8 @@ namespace Tests
                 Assert.Contains("AppSize = " + new FileInfo(jar).Length, jam);
                 Assert.Contains("DrawArea = 256x240", jam);
                 Assert.Contains("AppIcon = icon1.gif,icon2.gif", jam);
-                Assert.Contains(jam, l => l.StartsWith("LastModified = "));
+                // TRS は日本時間で動かしている（Trs）が、GMT と書く時刻は UTC
+                Assert.Contains("LastModified = " + new FileInfo(Path.Combine(trsFolder, "bin", "game.jar")).LastWriteTimeUtc.ToString("r"), jam);
                 Assert.Contains(">ゲーム</A>", File.ReadAllText(Path.Combine(trsFolder, "bin", "download.html"), Sjis));
 
                 Assert.Equal(File.ReadAllBytes(jar), File.ReadAllBytes(Path.Combine(ftpRoot, "game.jar")));

@@ -1277,7 +1277,7 @@ namespace TRS {
 				sb.AppendLine("AppClass = Main");
 				sb.AppendLine("PackageURL = " + jarFile);
 				sb.AppendLine("AppSize = " + jarFileInfo.Length);
-				sb.AppendLine("LastModified = " + jarFileInfo.LastWriteTime.ToString("r"));
+				sb.AppendLine("LastModified = " + jarFileInfo.LastWriteTimeUtc.ToString("r"));
 				sb.AppendLine("DrawArea = " + drawArea);
 				sb.AppendLine("GetUtn = userid");
 				sb.AppendLine("SPsize = 128,8192,50000");
