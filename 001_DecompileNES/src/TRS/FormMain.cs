@@ -1189,7 +1189,10 @@ namespace TRS {
 							graphBig.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
 							graphBig.DrawImage(pictBig, 0,0, 96,96);
 							bitBig.Save(@"./tmp/" + iconBigFileName, System.Drawing.Imaging.ImageFormat.Gif);
+							graphBig.Dispose();
+							bitBig.Dispose();
 						}
+						pictBig.Dispose();
 						Image pictSmall		= Image.FromFile(txtIconSmallFileName.Text);
 						// GIF形式かつ48*48サイズの場合はGIFファイルをそのままコピーする
 						if( pictSmall.RawFormat.Equals(System.Drawing.Imaging.ImageFormat.Gif) &&
@@ -1202,7 +1205,10 @@ namespace TRS {
 							graphSmall.InterpolationMode= System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
 							graphSmall.DrawImage(pictSmall, 0,0, 48,48);
 							bitSmall.Save(@"./tmp/" + iconSmallFileName, System.Drawing.Imaging.ImageFormat.Gif);
+							graphSmall.Dispose();
+							bitSmall.Dispose();
 						}
+						pictSmall.Dispose();
 					}
 					if(rbIconAuto.Checked) {
 						FCC.NESImageRender render = new FCC.NESImageRender(txtNesFile.Text);
