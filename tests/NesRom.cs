@@ -124,13 +124,11 @@ namespace Tests
             Array.Clear(rom, 16 + 0x200, 0x100);
             new byte[] { SpriteY, 0x01, 0x00, 0x80 }.CopyTo(rom, 16 + 0x200);
             rom[6] |= 0x04;
-            byte[] trainer = new byte[512];
-            for (int i = 0; i < trainer.Length; i++) trainer[i] = 0xEA;
             string path = Path.Combine(folder, name);
             using (FileStream fs = File.Create(path))
             {
                 fs.Write(rom, 0, 16);
-                fs.Write(trainer, 0, trainer.Length);
+                fs.Write(new byte[512], 0, 512);
                 fs.Write(rom, 16, rom.Length - 16);
             }
             return path;
